@@ -1,0 +1,9 @@
+public enum AssetDisplayStatus
+{
+    /// <summary>
+    /// None means no load overlay is shown.
+    /// </summary>
+    None,
+    Loading,
+    Failed,
+}

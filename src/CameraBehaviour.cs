@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class CameraBehaviour : MonoBehaviour 
+{
+	/// <summary>
+	/// Awake overwrites this, so the last instance to wake is the one SetToCameraCentral moves.
+	/// </summary>
+	static CameraBehaviour instance;
+	Camera mainCamera;
+
+	public bool lookAtCamera;
+
+    void Awake()
+    {
+        instance = this;    
+    }
+
+    void Start () 
+	{
+        mainCamera = Camera.main;
+	}
+	
+	void Update () 
+	{
+        if (lookAtCamera)
+        {
+            transform.LookAt(mainCamera.transform.position);
+        }
+	}
+
+    public static void SetToCameraCentral()
+    {
+        if (instance == null)
+            return;
+
+        Ray ray = instance.mainCamera.ScreenPointToRay(new Vector2(Screen.width / 2f, Screen.height / 2f));
+        Vector3 setPos = ray.GetPoint(3f);
+
+        Transform ball = instance.transform;
+        ball.position = setPos;
+        // Uses the ball's own height, so the ball turns only about its vertical axis.
+        Vector3 lookToPlayerCenter = new Vector3(instance.mainCamera.transform.position.x, ball.position.y, instance.mainCamera.transform.position.z);
+        ball.LookAt(lookToPlayerCenter);
+    }
+}

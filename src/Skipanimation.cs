@@ -1,0 +1,22 @@
+using UnityEngine;
+using RenderHeads.Media.AVProVideo;
+public class Skipanimation : MonoBehaviour {
+    public float skipTime;
+    [SerializeField]
+    MediaPlayer mediaPlayer;
+    // Use this for initialization
+    void Start() {
+
+
+    }
+
+    // Update is called once per frame
+    void Update() {
+
+        // Closes the video on every frame until 0.1 s past skipTime, counted from game start.
+        if (Time.time - skipTime < 0.1) {
+            mediaPlayer.CloseVideo();
+        }
+        Debug.Log("-------" + Time.time);
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+using RenderHeads.Media.AVProVideo;
+public class VideoButtonControl : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		Transform parent = transform.parent.parent;
+
+
+
+
+		// Needs a "Video/MediaPlayer" child under the grandparent; the button click plays that
+		// player.
+		MediaPlayer mp = parent.FindChild("Video/MediaPlayer").GetComponent<MediaPlayer>();
+		
+
+
+		transform.GetComponent<UnityEngine.UI.Button> ().onClick.AddListener (delegate {
+            mp.Play();
+
+		});
+	}
+	
+}
