@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using v2.mi;
 
 public class ARFaceObjectsManager : MonoBehaviour
 {

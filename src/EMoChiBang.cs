@@ -15,7 +15,7 @@ public class EMoChiBang : MonoBehaviour {
 
 
 	void FixedUpdate () {
-		if(!FaceDetector.faceDataReady ||  FaceDetector.faceData.faceCount<=0) {
+		if(!FaceDetector.isFaceDataReady ||  FaceDetector.faceData.faceCount<=0) {
 			hide3DObj() ;
 			return ;
 		}

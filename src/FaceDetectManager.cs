@@ -13,6 +13,7 @@ public class FaceDetectManager : MonoBehaviour
 	private const int MAX_FACE_COUNT = 4;
 	private const int FACE_OUTLINE_POINT_COUNT = 101;
 	private static FaceDetectManager instance;
+	private static FaceDataCallbcak faceDataCallback = OnFaceData;
 
 	[SerializeField]
 	public GameObject _headTopAnchor;
@@ -158,7 +159,7 @@ public class FaceDetectManager : MonoBehaviour
 
 	// Use this for initialization
 	void Start () {
-		setFaceTransferByUnity(new FaceDataCallbcak(OnFaceData)) ;
+		setFaceTransferByUnity(faceDataCallback) ;
 		create3DObj()   ;
 	}
 	

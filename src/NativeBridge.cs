@@ -28,6 +28,8 @@ public class NativeBridge : MonoBehaviour
     static AssetLoader mAssetLoader;
     static AssetBundleManager mAssetBundleManager;
     static VideoRender mVideoRender;
+    static CameraRenderDelegate mCameraRenderFuc = CameraRender;
+    static OnFaceDetectedDelegate mOnFaceDetectedFuc = OnFaceDetected;
 
     static NativeBridge instance;
 
@@ -57,8 +59,8 @@ public class NativeBridge : MonoBehaviour
 
         // Callbacks are registered only after the scene objects are cached. A frame arriving
         // earlier still hits the null checks below.
-        UnitySetCameraRenderFuc(CameraRender);
-        UnitySetOnFaceDetectedFuc(OnFaceDetected);
+        UnitySetCameraRenderFuc(mCameraRenderFuc);
+        UnitySetOnFaceDetectedFuc(mOnFaceDetectedFuc);
     }
 
     /// <summary>
@@ -122,6 +124,7 @@ public class NativeBridge : MonoBehaviour
 
     public void SetLogStatus(bool status)
     {
+        Debug.unityLogger.logEnabled = status;
     }
 
     public void AndroidPauseAssetAudio(string pause)

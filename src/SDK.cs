@@ -8,6 +8,8 @@ public class SDK {
 
 	public static string packageName = string.Empty;
 
+	public enum AssetStatus { Success, Downloading, Fail }
+
 	#region *** The UnityPlayerActivity REF and SDK classes REF
 
 	/// <summary>

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Linq;
 
-using MEC;
+using MovementEffects;
 
 using System.IO;
 using RenderHeads.Media.AVProVideo;

@@ -1,0 +1,23 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start: builds the app's scene, then reads the phone app's commands, one a line, from the file
+/// given or from standard input.
+/// </summary>
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		EngineHost.Reset(Path.Combine(Path.GetTempPath(), "face-player-example"));
+		AppScene.Build();
+		EngineHost.Step();
+		using (TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In)
+		{
+			string line;
+			while ((line = input.ReadLine()) != null)
+				PhoneApp.Run(line, Console.Out);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+public class UnityEngine_EventSystems_UIBehaviourWrap
+{
+	public static void Register(LuaInterface.LuaState L)
+	{
+		L.BeginClass(typeof(UnityEngine.EventSystems.UIBehaviour), typeof(UnityEngine.MonoBehaviour));
+		L.EndClass();
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+public class UnityEngine_UI_TextWrap
+{
+	public static void Register(LuaInterface.LuaState L)
+	{
+		L.BeginClass(typeof(UnityEngine.UI.Text), typeof(UnityEngine.UI.MaskableGraphic));
+		L.EndClass();
+	}
+}
