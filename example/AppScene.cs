@@ -10,6 +10,9 @@ public static class AppScene
 {
 	public static void Build()
 	{
+		// Blank placeholders for the missing art that FaceDetectManager and MaoziEffect load from Resources.
+		EngineHost.RegisterPrefab("Prefabs/headtop_emo_chibang", EngineHost.CreatePrefab("headtop_emo_chibang"));
+		EngineHost.RegisterPrefab("prefabs/maozi", EngineHost.CreatePrefab("maozi"));
 		GameObject camera = Make("Main Camera", null, typeof(Camera));
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 0, -10);
@@ -37,11 +40,13 @@ public static class AppScene
 	// Made inactive, so that the scripts wake only once the whole scene is set.
 	static GameObject Make(string name, Transform parent, params Type[] components)
 	{
-		GameObject go = new GameObject(name, components);
+		GameObject go = new GameObject(name);
 		if (parent == null)
 			go.SetActive(false);
 		else
 			go.transform.SetParent(parent, false);
+		foreach (Type t in components)
+			go.AddComponent(t);
 		return go;
 	}
 

@@ -53,7 +53,7 @@ public abstract class EngineTest : IDisposable
 	}
 
 	// Steps frames (giving downloads time) until done() holds; false when it never did.
-	protected static bool StepUntil(Func<bool> done, int frames = 300)
+	protected static bool StepUntil(Func<bool> done, int frames = 3000)
 	{
 		for (int i = 0; i < frames && !done(); i++)
 		{

@@ -398,7 +398,7 @@ namespace UnityEngine
 
 		static bool IsSerialized(FieldInfo f)
 		{
-			if (f.IsInitOnly || f.IsNotSerialized || f.IsLiteral)
+			if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false))
 				return false;
 			if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
 				return false;

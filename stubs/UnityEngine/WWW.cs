@@ -14,7 +14,7 @@ namespace UnityEngine
 {
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient client = new HttpClient();
+		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });
 		readonly Task<byte[]> task;
 		string m_Error;
 		AssetBundle m_AssetBundle;
@@ -26,7 +26,7 @@ namespace UnityEngine
 		WWW(string url, string cacheFile)
 		{
 			this.url = url;
-			task = Task.Run(() => Load(url, cacheFile));
+			task = Load(url, cacheFile);
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
@@ -34,13 +34,14 @@ namespace UnityEngine
 			return new WWW(url, Caching.FileFor(url, version));
 		}
 
-		byte[] Load(string url, string cacheFile)
+		async Task<byte[]> Load(string url, string cacheFile)
 		{
+			await Task.Yield();
 			try
 			{
 				if (cacheFile != null && File.Exists(cacheFile))
 					return File.ReadAllBytes(cacheFile);
-				byte[] data = Fetch(url);
+				byte[] data = await Fetch(url);
 				if (data != null && cacheFile != null)
 				{
 					Directory.CreateDirectory(Path.GetDirectoryName(cacheFile));
@@ -50,12 +51,12 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				m_Error = e is AggregateException ? e.InnerException.Message : e.Message;
+				m_Error = e.Message;
 				return null;
 			}
 		}
 
-		byte[] Fetch(string url)
+		async Task<byte[]> Fetch(string url)
 		{
 			if (url.StartsWith("file://"))
 			{
@@ -75,14 +76,14 @@ namespace UnityEngine
 				m_Error = "Cannot resolve destination host";
 			if (m_Error != null)
 				return null;
-			using (HttpResponseMessage response = client.GetAsync(uri).Result)
+			using (HttpResponseMessage response = await client.GetAsync(uri))
 			{
 				if (!response.IsSuccessStatusCode)
 				{
 					m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
 					return null;
 				}
-				return response.Content.ReadAsByteArrayAsync().Result;
+				return await response.Content.ReadAsByteArrayAsync();
 			}
 		}
 
