@@ -110,7 +110,8 @@ public class ARFaceObjectMover : ARFaceObject
 
     /// <summary>
     /// progress 0 gives a smoothing factor of 1, an instant snap; progress 1 gives deltaTime*30,
-    /// e.g. 0.5 at 60 fps. Frame times above 1/30 s push it past 1, so the lerp overshoots.
+    /// e.g. 0.5 at 60 fps. Frame times above 1/30 s push it past 1, which the clamped lerps treat
+    /// as 1.
     /// </summary>
     public override void UpdateData(ARFaceObjectsManager.FaceInfo faceInfo, float progress)
     {            

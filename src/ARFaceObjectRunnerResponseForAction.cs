@@ -60,7 +60,7 @@ public class ARFaceObjectRunnerResponseForAction : ARFaceObject
         if (action == ARFaceAction.OpenMouth)
         {
             // With threshold 0.5 the mouth counts as open above 37.5 degrees (midway between 15
-            // and 60); threshold is not clamped, so values outside 0..1 extrapolate.
+            // and 60); Mathf.Lerp clamps threshold to 0..1.
             bool mouthOpened = faceInfo.mouthOpenAngle > Mathf.Lerp(MIN_MOUTHOPEN_ANGLE, MAX_MOUTHOPEN_ANGLE, threshold);
 
             if (mouthOpened)

@@ -108,9 +108,8 @@ public class ARFaceObjectsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only ARFaceObjectMover, ARFaceObjectSimplerMoverByName and groups are scanned;
-    /// ARFaceObjectSimplerMover points are never requested, so it gets the fallback position unless
-    /// another object asks for the same point.
+    /// Every mover's followPointNumber other than -1 is requested once; groups are scanned through
+    /// their childs.
     /// </summary>
     private void Init()
     {
@@ -171,6 +170,14 @@ public class ARFaceObjectsManager : MonoBehaviour
                 pointNumbersRequiredList.Add(mover.followPointNumber);
             }
 
+        }
+        else if (arFaceObject is ARFaceObjectSimplerMover)
+        {
+            ARFaceObjectSimplerMover mover = (ARFaceObjectSimplerMover)arFaceObject;
+            if (mover.followPointNumber != -1 && !pointNumbersRequiredList.Contains(mover.followPointNumber))
+            {
+                pointNumbersRequiredList.Add(mover.followPointNumber);
+            }
         }
     }
 
@@ -252,9 +259,9 @@ public class ARFaceObjectsManager : MonoBehaviour
                 Vector3 mLeft = FaceDetector.fetchPoint(tempFaceInfo.index, 89);
                 Vector3 mRight = FaceDetector.fetchPoint(tempFaceInfo.index, 93);
                 Vector3 mBottomCenter = FaceDetector.fetchPoint(tempFaceInfo.index, 87);
-                // Angle at the bottom lip between the two mouth corners; it grows as the mouth
-                // opens and is compared against the 15..60 range in the action scripts.
-                tempFaceInfo.mouthOpenAngle = Vector3.Angle((mLeft - mBottomCenter), (mRight - mBottomCenter));
+                // Angle at the left corner between the right corner and the bottom lip; it grows as
+                // the mouth opens and is compared against the 15..60 range in the action scripts.
+                tempFaceInfo.mouthOpenAngle = Vector3.Angle((mRight - mLeft), (mBottomCenter - mLeft));
 
                 Vector3 eleftTop = FaceDetector.fetchPoint(tempFaceInfo.index, 41);
                 Vector3 eleftBottom = FaceDetector.fetchPoint(tempFaceInfo.index, 49);

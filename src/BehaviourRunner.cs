@@ -25,6 +25,7 @@ public class BehaviourRunner : MonoBehaviour, ARFaceObjectRunnerResponseForActio
     public ParamType[] stopType;
 
     private int lifeFrameCount;
+    private bool isPlaying;
 
     private void Awake()
     {
@@ -44,6 +45,7 @@ public class BehaviourRunner : MonoBehaviour, ARFaceObjectRunnerResponseForActio
         if (lifeFrameCount == 1)
         {
             lifeFrameCount = 0;
+            isPlaying = false;
             if (behaviours != null)
             {
                 for (int i = 0; i < behaviours.Length; i++)
@@ -73,9 +75,14 @@ public class BehaviourRunner : MonoBehaviour, ARFaceObjectRunnerResponseForActio
         }
         else if (lifeFrameCount == 2)
         {
-            // Moves to 1, so play fires again whenever Running refreshes the count back to 2;
-            // continuous calls resend play every other frame.
+            // Moves to 1, so the stop branch is reached unless Running refreshes the count; play is
+            // sent only when the runner was not already playing.
             lifeFrameCount = 1;
+            if (isPlaying)
+            {
+                return;
+            }
+            isPlaying = true;
             if (behaviours != null)
             {
                 for (int i = 0; i < behaviours.Length; i++)
