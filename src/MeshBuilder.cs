@@ -17,7 +17,7 @@ using System.Collections.Generic;public class MeshBuilder
         Vector3 lengthDir = Vector3.right * length;
 
         //偏移
-        Vector3 offset = Vector3.zero - widthDir / 2 - widthDir / 2;
+        Vector3 offset = Vector3.zero - widthDir / 2 - lengthDir / 2;
 
         // BuildQuad takes its direction arguments as (widthDir, lengthDir), so lengthDir lands in
         // its widthDir slot here.

@@ -83,19 +83,21 @@ public class NativeGestureDetect : MonoBehaviour
         #endregion
 
         #region Detect Single Click
-        // A release with one finger is reported as a single click even after a double click or
+        // A release with one finger is reported as a single click unless it ends a double click or
         // long press.
         if (Input.touchCount > 0)
         {
             // If the first touch ended
             if (Input.GetTouch(0).phase == TouchPhase.Ended)
             {
+                bool endsGesture = doubleClicked || longPressed;
+
                 // Reset Value
                 doubleClicked = false;
                 longPressed = false;
 
                 // Check it is click
-                if (Input.touchCount == 1)
+                if (Input.touchCount == 1 && !endsGesture)
                 {
                     // Write Into Debug Console
                     Debug.Log("Detected Single Click...");

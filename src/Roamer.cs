@@ -47,7 +47,7 @@ public class Roamer : MonoBehaviour {
     IEnumerator<float> MoveToPostion(Vector3 Position) {
         while (Vector3.Distance(Position, transform.position) >= .2f) {
             Debug.DrawLine(transform.position, Position);
-            transform.Translate(transform.forward * CurrentSpeed * Time.deltaTime);
+            transform.Translate(Vector3.forward * CurrentSpeed * Time.deltaTime);
             if (LookAtCamera)
                 transform.LookAt(Camera.main.transform.position+new Vector3(-5,0,0));
 
