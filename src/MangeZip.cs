@@ -20,14 +20,10 @@ public class MangeZip : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        FileAttributes attributes = File.GetAttributes("/Users/pridevo/Desktop/huoying.zip");
-        if ((attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
-        {
-            Debug.Log("------------------");
-        }
         sourcesPath = Application.dataPath + "/Zip";
         targetPath = Application.dataPath + "/CompressZip";
         Debug.Log("sourcesPaht is:" + sourcesPath + "   " + targetPath);
+        StartCoroutine(StartUnZip());
     }
 
     private IEnumerator StartUnZip()

@@ -13,8 +13,9 @@ public class Skipanimation : MonoBehaviour {
     // Update is called once per frame
     void Update() {
 
-        // Closes the video on every frame until 0.1 s past skipTime, counted from game start.
-        if (Time.time - skipTime < 0.1) {
+        // Closes the video once skipTime is reached (in the frames up to 0.1 s past it), counted
+        // from game start.
+        if (Time.time >= skipTime && Time.time - skipTime < 0.1) {
             mediaPlayer.CloseVideo();
         }
         Debug.Log("-------" + Time.time);
