@@ -101,6 +101,8 @@ public class Test_ARandFace : MonoBehaviour {
 	private string version = "5.5.1.1";
 	private int devtype = 1; // 0ios 和 1Android
 	private string ar_url = string.Empty;
+	[SerializeField]
+	private string modelListUrl = "https://devapp-api.priradex.example/filterlist.php";
 
     private void OnGUI()
     {
@@ -214,7 +216,7 @@ public class Test_ARandFace : MonoBehaviour {
 		string Model_Json = "{\"RL\":[{\"endTime\":1487325147,\"entityType\":0,\"ext\":\"\",\"id\":90,\"imageUrl\":\"https://img.priradex.example/ar/android/e5a649047348f8e72ac440bda2386b99.png\",\"isRed\":0,\"modelLoadingState\":0,\"name\":\"tuxingxing\",\"tips\":\"\",\"url\":\"http://192.168.1.133:9060/StreamingAssets/tuxingxing\",\"urlFile\":\"https://pub.priradex.example/ar/android/c41e03e8048446497c50566564580168\",\"urlMd5\":\"9e6fcf6933fde9c1e3eacf019ebf8305\",\"version\":8},{\"endTime\":1487325248,\"entityType\":0,\"ext\":\"\",\"id\":100,\"imageUrl\":\"https://img.priradex.example/ar/android/c950c2380bbd176991e4030931ee2b39.png\",\"isRed\":0,\"modelLoadingState\":0,\"name\":\"miaoxingren\",\"tips\":\"\",\"url\":\"http://192.168.1.133:9060/StreamingAssets/miaoxingren\",\"urlFile\":\"https://pub.priradex.example/ar/android/38767d1330c055ce4304c3bb64bc814d\",\"urlMd5\":\"73da263e1dbc87c9ebf509f56e16b620\",\"version\":3}]}";
 		devtype = 1;
 		
-		ar_url = "https://devapp-api.priradex.example/filterlist.php?version=" + version + "&devtype=" + devtype;
+		ar_url = modelListUrl + "?version=" + version + "&devtype=" + devtype;
 		if (!string.Equals (ar_url, string.Empty)) {
 			// 初始化素材列表
 			WWW www = new WWW(ar_url);
@@ -229,7 +231,7 @@ public class Test_ARandFace : MonoBehaviour {
 					int startIndex = Model_Json.IndexOf("{\"AR\"");
 					int endIndex = Model_Json.LastIndexOf("},");
 					int totalLength = Model_Json.Length;
-					Model_Json = Model_Json.Substring(startIndex, endIndex - startIndex);
+					Model_Json = Model_Json.Substring(startIndex, endIndex + 1 - startIndex);
 					
 					Debug.Log("Model_Json__0: "+ Model_Json);
 			} else {
