@@ -42,11 +42,6 @@ public class DebugToolTests : EngineTest
 		Step();
 	}
 
-	static string Model(int id, string name, string url)
-	{
-		return "{\"id\":" + id + ",\"name\":\"" + name + "\",\"url\":\"" + url + "\",\"version\":1,\"urlMd5\":\"\",\"ext\":\"\"}";
-	}
-
 	bool Shows(string model)
 	{
 		return StepUntil(() => Loader.childCount == 1 && Loader.GetChild(0).name == model + "(Clone)", 5000);

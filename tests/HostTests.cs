@@ -18,11 +18,6 @@ public class HostTests : EngineTest
 		return "{\"AR\":[" + string.Join(",", models) + "]}";
 	}
 
-	string Model(int id, string name, string url)
-	{
-		return "{\"id\":" + id + ",\"name\":\"" + name + "\",\"url\":\"" + url + "\",\"version\":1,\"urlMd5\":\"\",\"ext\":\"\"}";
-	}
-
 	// A stand-in bundle under the data folder, as the example's model list names it ($DIR).
 	string Bundle(int id, string name)
 	{

@@ -81,6 +81,12 @@ public abstract class EngineTest : IDisposable
 		return path;
 	}
 
+	// One model of a model list.
+	protected static string Model(int id, string name, string url)
+	{
+		return "{\"id\":" + id + ",\"name\":\"" + name + "\",\"url\":\"" + url + "\",\"version\":1,\"urlMd5\":\"\",\"ext\":\"\"}";
+	}
+
 	protected static byte[] Text(string text)
 	{
 		return System.Text.Encoding.UTF8.GetBytes(text);
