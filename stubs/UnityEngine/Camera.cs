@@ -11,8 +11,6 @@ namespace UnityEngine
 
 		public float fieldOfView = 60;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 
 		public static Camera main
 		{

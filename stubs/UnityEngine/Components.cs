@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Material : Object
@@ -107,16 +106,6 @@ namespace UnityEngine
 			Marshal.Copy(data, this.data, 0, size);
 		}
 
-		public byte[] GetRawTextureData() { return data; }
-
-		public bool Resize(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-			data = new byte[width * height * 4];
-			return true;
-		}
-
 		public void Apply() { }
 	}
 
@@ -130,24 +119,11 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public bool loop;
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
 
-		public void Play()
-		{
-			isPlaying = true;
-			isPaused = false;
-		}
+		public void Play() { isPlaying = true; }
 
-		public void Stop() { isPlaying = isPaused = false; }
-
-		public void Pause()
-		{
-			isPaused = isPlaying;
-			isPlaying = false;
-		}
+		public void Stop() { isPlaying = false; }
 	}
 
 	public class Animator : Behaviour

@@ -12,11 +12,6 @@ namespace UnityEngine
 			EngineHost.invokes.Add(new EngineHost.Invocation { target = this, method = methodName, time = Time.time + time });
 		}
 
-		public void CancelInvoke()
-		{
-			EngineHost.invokes.RemoveAll(i => i.target == this);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			Coroutine c = new Coroutine { owner = this, routine = routine };

@@ -55,13 +55,6 @@ namespace UnityEngine
 				EngineHost.QueueDestroy(obj, Time.time + t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj)
-				EngineHost.DestroyNow(obj);
-		}
-
-		public static void DontDestroyOnLoad(Object target) { }
 	}
 
 	public class Component : Object
@@ -73,8 +66,6 @@ namespace UnityEngine
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
-		public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
@@ -111,8 +102,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -125,7 +114,6 @@ namespace UnityEngine
 		Transform m_Transform;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -369,7 +357,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(source.name, source.transform is RectTransform ? new Type[] { typeof(RectTransform) } : new Type[0]);
 			go.tag = source.tag;
-			go.layer = source.layer;
 			if (!source.activeSelf)
 				go.SetActive(false);
 			map[source] = go;

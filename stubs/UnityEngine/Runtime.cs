@@ -50,7 +50,6 @@ namespace UnityEngine
 
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
 		public static bool GetKey(KeyCode key) { return current.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return current.Contains(key) && !previous.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !current.Contains(key) && previous.Contains(key); }
 
 		internal static void Clear()

@@ -16,13 +16,13 @@ namespace MovementEffects
             public IEnumerator<float> body;
             public string tag;
             public float resumeAt;
-            public object waitFor;
+            public Func<bool> waitFor;
             public int frame;
             public bool finished;
         }
 
         static Timing instance;
-        static object pendingWait;
+        static Func<bool> pendingWait;
         readonly List<Routine> routines = new List<Routine>();
 
         static Timing Instance
@@ -63,13 +63,13 @@ namespace MovementEffects
 
         public static float WaitUntilDone(WWW www)
         {
-            pendingWait = www;
+            pendingWait = () => www.isDone;
             return float.NaN;
         }
 
         public static float WaitUntilDone(AsyncOperation operation)
         {
-            pendingWait = operation;
+            pendingWait = () => operation.isDone;
             return float.NaN;
         }
 
@@ -98,11 +98,8 @@ namespace MovementEffects
 
         static bool Ready(Routine r)
         {
-            WWW www = r.waitFor as WWW;
-            if (www != null)
-                return www.isDone;
             if (r.waitFor != null)
-                return ((AsyncOperation)r.waitFor).isDone;
+                return r.waitFor();
             return float.IsNaN(r.resumeAt) || Time.time >= r.resumeAt;
         }
 
