@@ -43,6 +43,12 @@ public class GYRandomPlay : MonoBehaviour
             }
         }
 	}
+    void PlayTargetParticleSystem(string name)
+    {
+        foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>())
+            if (ps.name == name)
+                ps.Play();
+    }
     void Change()
     {
         randomTime = Random.Range(weightTime.x,weightTime.y);//随机提供数值

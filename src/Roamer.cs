@@ -8,6 +8,7 @@ public class Roamer : MonoBehaviour {
     public bool LookAtTarget = false;
     public float WalkSpeed = .5f, DashSpeed = 5f, DashDuration = 1f;
     bool dashing = false;
+    int moves = 0;
     /// <summary>
     /// DashSpeed applies only while DashingCoroutine runs, that is, for DashDuration seconds after
     /// a touch.
@@ -31,7 +32,7 @@ public class Roamer : MonoBehaviour {
 
     }
     public void MoveToPosition(Vector3 Position) {
-        Timing.RunCoroutine(MoveToPostion(Position), "Asset");
+        Timing.RunCoroutine(MoveToPostion(Position, ++moves), "Asset");
     }
 
     IEnumerator<float> DashingCoroutine() {
@@ -42,10 +43,13 @@ public class Roamer : MonoBehaviour {
 
     /// <summary>
     /// Translates along its own forward axis rather than toward Position. Once it is within 0.2
-    /// units, it waits 0.3 to 1 s and requests the next target, so roaming repeats.
+    /// units, it waits 0.3 to 1 s and requests the next target, so roaming repeats. Only the newest
+    /// move goes on: an older one leaves and requests no next target.
     /// </summary>
-    IEnumerator<float> MoveToPostion(Vector3 Position) {
+    IEnumerator<float> MoveToPostion(Vector3 Position, int move) {
         while (Vector3.Distance(Position, transform.position) >= .2f) {
+            if (move != moves)
+                yield break;
             Debug.DrawLine(transform.position, Position);
             transform.Translate(Vector3.forward * CurrentSpeed * Time.deltaTime);
             if (LookAtCamera)
@@ -57,6 +61,7 @@ public class Roamer : MonoBehaviour {
         }
 
         yield return Timing.WaitForSeconds(Random.Range(.3f, 1f));
-        MoveToPosition(Controller.RequestRoamPos());
+        if (move == moves)
+            MoveToPosition(Controller.RequestRoamPos());
     }
 }

@@ -516,9 +516,11 @@ public class Test_ARandFace : MonoBehaviour {
 			double ss = 0;
 			int isDetected = -1;
 			try{
+			 	ss = rd.ReadDouble();
 			 	isDetected= rd.ReadInt32();
 			 }catch(EndOfStreamException){
 				 rd.BaseStream.Seek(0, SeekOrigin.Begin);
+				 ss = rd.ReadDouble();
 				 isDetected= rd.ReadInt32();
 				 faceFrames = 0;
 				 r_timestamp = DateTimeToStamp(DateTime.Now);

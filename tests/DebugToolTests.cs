@@ -79,10 +79,11 @@ public class DebugToolTests : EngineTest
 		Assert.Equal(defaultAddress, Logged("https://devapp-api.priradex.example/filterlist.php?version=5.5.1.1&devtype=1"));
 	}
 
-	// One face in the reader's format: points 1 and 17 span 200, the eyes (42/48, 54/60) are `eye` high.
+	// One frame with a face in the recorder's format (timestamp first): points 1 and 17 span 200, the eyes (42/48, 54/60) are `eye` high.
 	static void Face(BinaryWriter w, int eye, float pitch)
 	{
 		int[] p = new int[808];
+		w.Write(0.0);
 		int[] xy = { 1, 100, 500, 17, 300, 500, 42, 150, 400, 48, 150, 400 + eye, 54, 250, 400, 60, 250, 400 + eye };
 		for (int i = 0; i < xy.Length; i += 3)
 		{
@@ -104,6 +105,7 @@ public class DebugToolTests : EngineTest
 		MemoryStream m = new MemoryStream();
 		BinaryWriter w = new BinaryWriter(m);
 		Face(w, 50, 0);
+		w.Write(0.0);
 		w.Write(0);
 		Face(w, 10, 0);
 		File("persistent/facedata/facedata", m.ToArray());

@@ -4,13 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Stands for a model's particle script, the receiver GYRandomPlay sends to.
-public class ParticleReceiver : MonoBehaviour
-{
-	public List<string> played = new List<string>();
-	void PlayTargetParticleSystem(string name) { played.Add(name); }
-}
-
 /// <summary>The touch and scene jobs T13–T23, as the app scene and a model's objects run them.</summary>
 public class SceneTests : EngineTest
 {
@@ -80,21 +73,23 @@ public class SceneTests : EngineTest
 	[InlineData(0.2f, "smoke", false)]
 	public void GYRandomPlayPlaysByWeightAtItsInterval(float weight, string played, bool sound)
 	{
-		GameObject go = Make("gy", null, typeof(GYRandomPlay), typeof(ParticleReceiver), typeof(AudioSource));
+		GameObject go = Make("gy", null, typeof(GYRandomPlay), typeof(AudioSource));
+		ParticleSystem[] systems = new[] { "fire", "smoke" }.Select(n => Wake<ParticleSystem>(Make(n, go.transform, typeof(ParticleSystem)))).ToArray();
 		GYRandomPlay gy = go.GetComponent<GYRandomPlay>();
 		gy.weightTime = new Vector2(weight, weight);
 		gy.appearTime = new Vector2(1, 1);
 		gy.ratio = 0.5f;
 		gy.psName = new[] { "fire", "smoke" };
 		gy.sound = go.GetComponent<AudioSource>();
-		ParticleReceiver r = Wake<ParticleReceiver>(go);
+		Wake<GYRandomPlay>(go);
 		Step(25);
-		Assert.Empty(r.played);
+		Assert.DoesNotContain(systems, p => p.isPlaying);
 		Step(20);
-		Assert.Equal(new[] { played }, r.played);
+		Assert.Equal(new[] { played }, systems.Where(p => p.isPlaying).Select(p => p.name));
 		Assert.Equal(sound, gy.sound.isPlaying);
+		systems.First(p => p.isPlaying).Stop();
 		Step(30);
-		Assert.Equal(2, r.played.Count);
+		Assert.Equal(new[] { played }, systems.Where(p => p.isPlaying).Select(p => p.name));
 	}
 
 	[Fact]

@@ -227,7 +227,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T9_RoamersArePlaced_ATouchDashesOneToItsTarget_ZoomOffMeanwhile()
+	public void T9_RoamersArePlaced_ATouchDashesOneToItsTarget_ATouchWhileItWalksKeepsItRoaming_ZoomOffMeanwhile()
 	{
 		BuildApp();
 		GameObject ctl = Obj("Roams", 0, 0, 0, typeof(RoamerController)), go = Obj("Roamer", 0, 0, 0, typeof(BoxCollider), typeof(Roamer));
@@ -245,6 +245,17 @@ public class TouchTests : EngineTest
 		Assert.False(zoom.enabled);
 		Tap(360, 640); Step(40);
 		Assert.True(go.transform.position.magnitude < 0.3f);
+		rc.RoamLowerLimit = rc.RoamUpperLimit = new Vector3(0, 0, 14);
+		Step(40);
+		rc.RoamLowerLimit = rc.RoamUpperLimit = new Vector3(0, 0, 8);
+		Tap(360, 640);
+		Assert.True(StepUntil(() => Vector3.Distance(go.transform.position, new Vector3(0, 0, -2)) < .2f));
+		rc.RoamLowerLimit = rc.RoamUpperLimit = new Vector3(0, 0, 11);
+		Step(60);
+		float z = go.transform.position.z;
+		Step();
+		Assert.Equal(roamer.WalkSpeed / 30, go.transform.position.z - z, 4);
+		Assert.True(StepUntil(() => Vector3.Distance(go.transform.position, new Vector3(0, 0, 1)) < .2f));
 		ctl.SetActive(false);
 		Assert.True(zoom.enabled);
 	}
