@@ -120,7 +120,8 @@ public static class FaceDetector
 
 	/// <summary>
 	/// scale is the face width in preview units (getFaceScale). The height is divided by the cosine
-	/// of the pitch, which shrinks it when the head tilts, as Test_ARandFace.isEyeOpen does.
+	/// of the pitch, which makes up for the height a tilted head shrinks, as Test_ARandFace.isEyeOpen
+	/// does.
 	/// </summary>
 	public static bool isMouthOpen(int faceIdx, float scale) {
 		Vector2 corners = Vector2.Lerp(rawPoint(faceIdx, 89), rawPoint(faceIdx, 93), 0.5f);

@@ -231,7 +231,7 @@ public class Test_ARandFace : MonoBehaviour {
 					int startIndex = Model_Json.IndexOf("{\"AR\"");
 					int endIndex = Model_Json.LastIndexOf("},");
 					int totalLength = Model_Json.Length;
-					Model_Json = Model_Json.Substring(startIndex, endIndex + 1 - startIndex);
+					Model_Json = Model_Json.Substring(startIndex, endIndex - startIndex);
 					
 					Debug.Log("Model_Json__0: "+ Model_Json);
 			} else {

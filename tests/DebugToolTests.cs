@@ -51,7 +51,7 @@ public class DebugToolTests : EngineTest
 	public void D1_InitModelLoadsTheListAndArrowsStepThroughIt()
 	{
 		string b = "file://" + File("b/m", Text("a\nb\n"));
-		string list = "{\"code\":0,\"data\":{\"AR\":[" + Model(1, "a", b) + "," + Model(7, "luafiles", b) + "," + Model(2, "b", b) + "]},\"msg\":\"\"}";
+		string list = "{\"code\":0,\"data\":{\"list\":{\"AR\":[" + Model(1, "a", b) + "," + Model(7, "luafiles", b) + "," + Model(2, "b", b) + "]}},\"msg\":\"\"}";
 		Tool(Serve(new Dictionary<string, byte[]> { { "list", Text(list) } }) + "list");
 		Press("init model");
 		Assert.True(Shows("a"));

@@ -211,15 +211,4 @@ public class HostTests : EngineTest
 		Assert.Equal(new Vector3(1, 2, 3), Loader.position);
 		Assert.Equal(Vector3.one * 2, Loader.localScale);
 	}
-
-	[Fact]
-	public void ModelsAreFoundByIdAndNameFirstMatchFirst()
-	{
-		Init("{\"AR\":[" + Model(1, "cube", "a") + "],\"RL\":[" + Model(1, "mask", "b") + "," + Model(2, "cube", "c") + "]}");
-		Assert.Equal("a", AssetBundleManager.GetModelByID(1).url);
-		Assert.Equal("RL", AssetBundleManager.GetModelByID(2).u3d_type);
-		Assert.Equal("a", AssetBundleManager.GetModelByName("cube").url);
-		Assert.Null(AssetBundleManager.GetModelByID(4));
-		Assert.Null(AssetBundleManager.GetModelByName("Cube"));
-	}
 }

@@ -49,7 +49,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
@@ -114,7 +113,6 @@ namespace UnityEngine
 						hitInfo.point = point;
 						hitInfo.distance = distance;
 						hitInfo.collider = box;
-						hitInfo.normal = -ray.direction;
 					}
 				}
 			}
@@ -144,7 +142,6 @@ namespace UnityEngine
 	public sealed class GUISkin
 	{
 		public GUIStyle button = new GUIStyle();
-		public GUIStyle label = new GUIStyle();
 	}
 
 	public class GUI

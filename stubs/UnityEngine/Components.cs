@@ -17,15 +17,13 @@ namespace UnityEngine
 
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public Shader shader;
 
-		public Material(Shader shader) { this.shader = shader; }
+		public Material() { }
 
 		public Material(Material source)
 		{
 			color = source.color;
 			mainTexture = source.mainTexture;
-			shader = source.shader;
 			floats = new Dictionary<string, float>(source.floats);
 			name = source.name;
 		}
@@ -50,7 +48,7 @@ namespace UnityEngine
 			get
 			{
 				if (sharedMaterial == null || sharedMaterial.owner != this)
-					sharedMaterial = new Material(sharedMaterial ?? new Material((Shader)null)) { owner = this };
+					sharedMaterial = new Material(sharedMaterial ?? new Material()) { owner = this };
 				return sharedMaterial;
 			}
 			set { sharedMaterial = value; }
@@ -72,10 +70,7 @@ namespace UnityEngine
 		public void RecalculateBounds() { }
 	}
 
-	public sealed class MeshFilter : Component
-	{
-		public Mesh mesh;
-	}
+	public sealed class MeshFilter : Component { }
 
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
@@ -89,16 +84,12 @@ namespace UnityEngine
 	{
 		byte[] data;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.width = width;
 			this.height = height;
 			data = new byte[width * height * 4];
 		}
-
-		public void LoadRawTextureData(byte[] data) { this.data = (byte[])data.Clone(); }
 
 		public void LoadRawTextureData(IntPtr data, int size)
 		{

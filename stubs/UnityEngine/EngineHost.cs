@@ -92,8 +92,6 @@ namespace UnityEngine
 				Input.held.Remove(key);
 		}
 
-		public static void SetAcceleration(Vector3 acceleration) { Input.s_Acceleration = acceleration; }
-
 		// A prefab lies outside the scene: no callbacks, not found by Find; Instantiate puts a copy in.
 		public static GameObject CreatePrefab(string name, params Type[] components)
 		{

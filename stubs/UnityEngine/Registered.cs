@@ -19,11 +19,7 @@ namespace UnityEngine
 	public sealed class QualitySettings : Object { }
 	public sealed class RenderSettings : Object { }
 	public sealed class Microphone { }
-	public sealed class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
-	}
+	public sealed class SleepTimeout { }
 	public enum AnimationBlendMode { Blend, Additive }
 	public enum QueueMode { CompleteOthers, PlayNow = 2 }
 	public enum PlayMode { StopSameLayer, StopAll = 4 }

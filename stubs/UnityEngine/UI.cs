@@ -42,10 +42,7 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic { }
 
-	public class Text : MaskableGraphic
-	{
-		public string text;
-	}
+	public class Text : MaskableGraphic { }
 
 	public class Selectable : EventSystems.UIBehaviour { }
 

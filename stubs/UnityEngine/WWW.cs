@@ -19,13 +19,10 @@ namespace UnityEngine
 		string m_Error;
 		AssetBundle m_AssetBundle;
 
-		public string url { get; private set; }
-
 		public WWW(string url) : this(url, null) { }
 
 		WWW(string url, string cacheFile)
 		{
-			this.url = url;
 			task = Load(url, cacheFile);
 		}
 
@@ -91,7 +88,6 @@ namespace UnityEngine
 		public float progress { get { return isDone ? 1 : 0; } }
 		public string error { get { return isDone ? m_Error : null; } }
 		public byte[] bytes { get { return isDone && task.Result != null ? task.Result : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public override bool keepWaiting { get { return !isDone; } }
 
 		public AssetBundle assetBundle
@@ -202,8 +198,6 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset() : this(string.Empty) { }
-
 		public TextAsset(string text) { this.text = text; }
 
 		public string text { get; private set; }

@@ -6,9 +6,6 @@ using UnityEngine;
 
 public class Gesture
 {
-    public int fingerIndex;
-    public Vector2 position;
-    public Vector2 deltaPosition;
     public GameObject pickedObject;
 }
 
@@ -55,9 +52,6 @@ public class EasyTouch : MonoBehaviour
             else if (t.phase == TouchPhase.Moved)
             {
                 Gesture g = new Gesture();
-                g.fingerIndex = t.fingerId;
-                g.position = t.position;
-                g.deltaPosition = t.deltaPosition;
                 picked.TryGetValue(t.fingerId, out g.pickedObject);
                 GestureHandler handler = g.pickedObject != null ? drag : swipe;
                 if (handler != null)

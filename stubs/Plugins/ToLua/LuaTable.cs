@@ -18,11 +18,6 @@ namespace LuaInterface
         public object this[string key]
         {
             get { return state.ToObject(table.Table.Get(key)); }
-            set { table.Table.Set(key, state.ToLuaValue(value)); }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
