@@ -42,11 +42,10 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static HashSet<KeyCode> current = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>();
 		static Touch[] s_Touches = new Touch[0];
-		internal static Vector3 s_Acceleration;
 
 		public static int touchCount { get { return s_Touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-		public static Vector3 acceleration { get { return s_Acceleration; } }
+		public static Vector3 acceleration { get { return Vector3.zero; } }
 
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
 		public static bool GetKey(KeyCode key) { return current.Contains(key); }
@@ -59,7 +58,6 @@ namespace UnityEngine
 			current.Clear();
 			previous.Clear();
 			s_Touches = new Touch[0];
-			s_Acceleration = Vector3.zero;
 		}
 
 		// Latches the host's input for the frame that starts; a moving touch's delta is taken from the
