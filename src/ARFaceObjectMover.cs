@@ -132,9 +132,10 @@ public class ARFaceObjectMover : ARFaceObject
     {
         pureTrans.position = Vector3.Lerp(pureTrans.position, targetPosition, smoothFactor);
         pureTrans.rotation = Quaternion.Slerp(pureTrans.rotation, targetRotation, smoothFactor);
-        // Reads lossyScale but writes localScale, so the two agree only while every parent has
-        // unit scale.
-        pureTrans.localScale = Vector3.Lerp(pureTrans.lossyScale, targetScale, smoothFactor);        
+        // The scales are world scales, so the parent's scale is divided out of the local scale.
+        Vector3 scale = Vector3.Lerp(pureTrans.lossyScale, targetScale, smoothFactor);
+        Vector3 parentScale = pureTrans.parent == null ? Vector3.one : pureTrans.parent.lossyScale;
+        pureTrans.localScale = new Vector3(scale.x / parentScale.x, scale.y / parentScale.y, scale.z / parentScale.z);
     }
 
     /// <summary>

@@ -317,8 +317,8 @@ public class ARFaceObjectsManager : MonoBehaviour
             else
             {
                 tempFaceInfo.mouthOpenAngle = 0;
-                tempFaceInfo.leftEyeOpenAngle = 0;
-                tempFaceInfo.rightEyeOpenAngle = 0;
+                tempFaceInfo.leftEyeOpenAngle = 180;
+                tempFaceInfo.rightEyeOpenAngle = 180;
             }
 
             faceInfoList.Add(tempFaceInfo);

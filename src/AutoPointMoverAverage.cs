@@ -17,7 +17,7 @@ public class AutoPointMoverAverage : MonoBehaviour {
 			pureTrans=transform;
 		}
 
-		if (pointsNeedToCaculateAverage != null){
+		if (pointsNeedToCaculateAverage != null && pointsNeedToCaculateAverage.Length > 0){
 			Vector3 sum = Vector3.zero;
 			for (int i = 0; i < pointsNeedToCaculateAverage.Length; i++) {
 				sum += pointsNeedToCaculateAverage [i].pureTrans.position;

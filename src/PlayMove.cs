@@ -11,6 +11,11 @@ public class PlayMove : MonoBehaviour {
         EasyTouch.On_Drag += On_Drag;
     }
 
+    void OnDisable() {
+        EasyTouch.On_Swipe -= On_Swipe;
+        EasyTouch.On_Drag -= On_Drag;
+    }
+
     void On_Drag(Gesture gesture) {
         On_Swipe(gesture);
         Debug.Log("--------On_Drag-----------");

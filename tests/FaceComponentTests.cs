@@ -290,5 +290,8 @@ public class FaceComponentTests : EngineTest
 		Near(new Vector3(2, 2, 0), two.transform.position);
 		Near(new Vector3(1.5f, 3, 0), three.transform.position);
 		Near(new Vector3(1, 4, 0), ext.transform.position);
+		avg.pointsNeedToCaculateAverage = new Point[0];
+		Step();
+		Near(new Vector3(1, 1, 0), avg.transform.position);
 	}
 }

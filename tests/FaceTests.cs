@@ -188,9 +188,11 @@ public class FaceTests : EngineTest
 		Near(new Vector3(5, 10, 0), Clone("m").position);
 		EngineHost.Step(1 / 60f);
 		Near(new Vector3(5, 10, 0) * (2 - 0.5f / 60), Clone("m").position);
+		Clone("m").parent.localScale = Vector3.one * 2;
 		Face(1, yaw: 0);
 		EngineHost.Step(1 / 15f);
 		Near(new Vector3(10, 20, 0), Clone("m").position);
+		Near(Vector3.one * 200, Clone("m").lossyScale);
 	}
 
 	[Fact]
