@@ -290,7 +290,7 @@ public class AssetLoader : MonoBehaviour
             if (string.Equals(model.u3d_type, "RL"))
             {
                 GameObject faces = GameObject.Find("FaceAnchor");
-                temp.transform.SetParent(faces.transform, false);
+                temp.transform.SetParent(faces != null ? faces.transform : transform, false);
             }
             else
             {
@@ -391,6 +391,7 @@ public class AssetLoader : MonoBehaviour
         {
             DebugHandle.Instance.DebugLine("下载失败", "debug");
             failHandle();
+            www.Dispose();
             yield break;
         }
 
@@ -398,6 +399,10 @@ public class AssetLoader : MonoBehaviour
         if (FileHelper.WriteFile(www.bytes, ResUtils.PersidentLuaZipTempPath))
         {
             yield return StartCoroutine(sucessHandle());
+        }
+        else
+        {
+            failHandle();
         }
         www.Dispose();
     }

@@ -60,13 +60,16 @@ public class DownLoadAndUnzip : MonoBehaviour
         yield return Timing.WaitUntilDone(www);
         if (www.error != null)
         {
+            if(SDK.canDoSDK())
+            {
+                SDK.UnityOnAssetStatusChange(downZip.id, (int) SDK.AssetStatus.Fail);
+            }
             yield break;
         }
         byte[] datefile = www.bytes;
 
         File.WriteAllBytes(ZipFilePath(), datefile);
         Debug.Log("Current Version not exist Writing file : " + ZipFilePath());
-        File.WriteAllText(Txtfile(downZip.name), downZip.urlMd5);
         Timing.RunCoroutine(UnzipWithPath(downZip));
     }
 
@@ -106,6 +109,7 @@ public class DownLoadAndUnzip : MonoBehaviour
                         Debug.Log("Delete filePath");
                     }
 
+                    Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                     fileStream = File.Create(filePath);
                     int readLen = 2048;
                     byte[] buffer = new byte[2048];
@@ -141,6 +145,7 @@ public class DownLoadAndUnzip : MonoBehaviour
             throw ex;
         }
         Debug.Log("decompress complete：" + unZipName);
+        File.WriteAllText(Txtfile(unZipModel.name), unZipModel.urlMd5);
     }
 
 

@@ -35,6 +35,7 @@ public class MangeZip : MonoBehaviour
         if (www.error != null)
         {
             Debug.Log("loading is faile" + www.error);
+            yield break;
         }
         if (www.isDone)
         {
@@ -85,7 +86,7 @@ public class MangeZip : MonoBehaviour
 
     static void UnzipFile(ZipEntry zip, ZipInputStream zipInStream, string dirPath)
     {
-
+        FileStream fileStream = null;
         try
         {
             if (!string.IsNullOrEmpty(zip.Name) && IsInsideDirectory(dirPath, dirPath + "/" + zip.Name))
@@ -103,13 +104,13 @@ public class MangeZip : MonoBehaviour
                     return;
                 }
 
-                FileStream fileStream = null;
                 if (File.Exists(filePath))
                 {
                     File.Delete(filePath);
                     Debug.Log("Delete filePath");
                 }
 
+                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
                 fileStream = File.Create(filePath);
                 int readLen = 2048;
                 byte[] buffer = new byte[2048];
@@ -130,7 +131,14 @@ public class MangeZip : MonoBehaviour
         }
         catch (Exception)
         {
-            throw new Exception();
+            throw;
+        }
+        finally
+        {
+            if (fileStream != null)
+            {
+                fileStream.Close();
+            }
         }
     }
 

@@ -111,7 +111,7 @@ public class SDK {
 	/// <param name="methodName">Method name.</param>
 	public static void FireMethodCallback(string methodName){
 		if (Mediator != null){
-			Mediator.Call("FireMethodCallback");
+			Mediator.Call("FireMethodCallback", methodName);
 		}
 		Debug.Log("FireMethodCallback called.");
 	}

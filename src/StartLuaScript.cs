@@ -58,7 +58,7 @@ public class StartLuaScript : MonoBehaviour
         }
         catch (System.Exception ex)
         {
-            Debug.Log("The luafiles is not ready!");
+            Debug.Log("The luafiles is not ready! " + ex.Message);
         }
                
 	}

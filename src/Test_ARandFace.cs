@@ -235,6 +235,7 @@ public class Test_ARandFace : MonoBehaviour {
 					
 					Debug.Log("Model_Json__0: "+ Model_Json);
 			} else {
+				modelInfoList = null;
 				yield break;
 			}
 		}

@@ -84,7 +84,8 @@ public class VideoLoader : MonoBehaviour
                 if (www.error != null)
                     Debug.Log(www.error);
                 byte[] bytes = www.bytes;
-                File.WriteAllBytes(filePath, bytes);
+                if (www.error == null)
+                    File.WriteAllBytes(filePath, bytes);
                 Debug.Log("Writing file : " + filePath);
                 if (!File.Exists(filePath))
                     yield return null;

@@ -67,14 +67,14 @@ public class DebugToolTests : EngineTest
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void D1_AFailingListRequestLeavesTheListEmpty(bool defaultAddress)
+	public void D1_AFailingListRequestCanBeMadeAgain(bool defaultAddress)
 	{
 		Tool(defaultAddress ? null : Serve(new Dictionary<string, byte[]>()) + "list");
 		Press("init model");
 		Assert.True(StepUntil(() => Logged("Model_Json____111:"), 5000));
-		Press("Model(1/0)");
+		Press("init model");
 		Step(3);
-		Assert.Equal(1, Logs.Count(l => l.StartsWith("Model_Json____1111")));
+		Assert.Equal(2, Logs.Count(l => l.StartsWith("Model_Json____1111")));
 		Assert.Equal(0, Loader.childCount);
 		Assert.Equal(defaultAddress, Logged("https://devapp-api.priradex.example/filterlist.php?version=5.5.1.1&devtype=1"));
 	}

@@ -70,6 +70,10 @@ public class HostTests : EngineTest
 		Run("select 0", "step 10");
 		Assert.Empty(Names(Face));
 		Assert.Empty(Names(Loader));
+		UnityEngine.Object.Destroy(Face.gameObject);
+		Run("step", "select 2");
+		Assert.True(StepUntil(() => Loader.childCount == 1));
+		Assert.Equal("mask(Clone)", Loader.GetChild(0).name);
 	}
 
 	[Fact]

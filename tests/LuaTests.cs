@@ -117,8 +117,11 @@ public class LuaTests : EngineTest
 	[InlineData("nope.zip", "new", "main v1")]
 	[InlineData("", "", "main v1")]
 	[InlineData("test", "", "main v2 sub")]
-	public void HotfixStartsTheNewestMainLua(string path, string md5, string log)
+	[InlineData("lua.zip", "new", "main v1", true)]
+	public void HotfixStartsTheNewestMainLua(string path, string md5, string log, bool unwritable = false)
 	{
+		if (unwritable)
+			System.IO.Directory.CreateDirectory(ResUtils.PersidentLuaZipTempPath);
 		File("data/StreamingAssets/lua.zip", Zip("main.lua", "print('main v1')"));
 		string url = Serve(new Dictionary<string, byte[]> { { "lua.zip", Zip("main.lua", "print('main v2 ' .. require('sub.x'))", "sub/x.lua", "return 'sub'") } });
 		ResUtils.OpenResTestMode = path == "test";

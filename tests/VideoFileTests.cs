@@ -64,6 +64,26 @@ public class VideoFileTests : EngineTest
 		Assert.False(mp.VideoOpened);
 	}
 
+	[Fact]
+	public void VideoLoaderCachesNoFailedDownload()
+	{
+		BuildApp();
+		Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+		GameObject go = Off("gift");
+		VideoLoader vl = go.AddComponent<VideoLoader>();
+		MediaPlayer mp = Player(vl);
+		vl.videoName = "clip";
+		vl.videoUrl = Serve(files) + "v.mp4";
+		vl.closeTime = 5;
+		go.SetActive(true);
+		Assert.True(StepUntil(() => mp.VideoPath != null, 3000));
+		Assert.False(mp.IsPlaying);
+		files["v.mp4"] = Text("mp4");
+		vl.OnClickPlayVideo();
+		Assert.True(StepUntil(() => mp.IsPlaying, 3000));
+		Assert.Equal("mp4", Read(mp.VideoPath));
+	}
+
 	[Theory]
 	[InlineData("intro.mp4", "{0}/gift/gift/intro.mp4")]
 	[InlineData("http://127.0.0.1:9/clip.mp4", "Video/clip.mp4")]
@@ -152,28 +172,31 @@ public class VideoFileTests : EngineTest
 		AssetModel model = new AssetModel { id = 7, name = "lua", url = Serve(files) + "lua.zip", urlMd5 = "md5-1" };
 		DownLoadAndUnzip d = Add<DownLoadAndUnzip>();
 		d.DownloadAsyncZip(model);
-		Assert.True(StepUntil(() => Read(Lua + "main.lua") == "v1", 3000));
-		Assert.Equal("md5-1", Read(Lua + "lua.txt"));
+		Assert.True(StepUntil(() => Read(Lua + "lua.txt") == "md5-1", 3000));
+		Assert.Equal("v1", Read(Lua + "main.lua"));
 		files["lua.zip"] = Zip("main.lua", "v2");
 		d.DownloadAsyncZip(model);
 		Assert.False(StepUntil(() => Read(Lua + "main.lua") == "v2", 100));
 		model.urlMd5 = "md5-2";
 		d.DownloadAsyncZip(model);
-		Assert.True(StepUntil(() => Read(Lua + "main.lua") == "v2", 3000));
-		Assert.Equal("md5-2", Read(Lua + "lua.txt"));
+		Assert.True(StepUntil(() => Read(Lua + "lua.txt") == "md5-2", 3000));
+		Assert.Equal("v2", Read(Lua + "main.lua"));
 	}
 
-	[Fact]
-	public void FailedDownloadWritesNoMd5SoTheNextCallFetches()
+	// The download fails, or what it fetched is no zip.
+	[Theory]
+	[InlineData(null)]
+	[InlineData("no zip")]
+	public void FailedDownloadOrUnzipWritesNoMd5SoTheNextCallFetches(string fetched)
 	{
 		DownLoadAndUnzip d = Add<DownLoadAndUnzip>();
-		AssetModel model = new AssetModel { id = 7, name = "lua", url = "file://" + Data + "/none.zip", urlMd5 = "m" };
+		AssetModel model = new AssetModel { id = 7, name = "lua", url = "file://" + (fetched == null ? Data + "/none.zip" : File("bad.zip", Text(fetched))), urlMd5 = "m" };
 		d.DownloadAsyncZip(model);
 		WWW same = new WWW(model.url);
 		StepUntil(() => same.isDone);
 		Step(2);
 		Assert.False(System.IO.File.Exists(Lua + "lua.txt"));
-		Assert.False(System.IO.File.Exists(Lua + "luafiles.zip"));
+		Assert.Equal(fetched, Read(Lua + "luafiles.zip"));
 		model.url = "file://" + File("lua.zip", Zip("main.lua", "v1"));
 		d.DownloadAsyncZip(model);
 		Assert.True(StepUntil(() => Read(Lua + "main.lua") == "v1"));
@@ -193,7 +216,7 @@ public class VideoFileTests : EngineTest
 	[InlineData(true)]
 	public void ZipEntriesLandOnlyInsideTheirFolder(bool mange)
 	{
-		byte[] zip = Zip("../evil.txt", "x", "sub/", "", "sub/a.txt", "a", "top.txt", "t");
+		byte[] zip = Zip("../evil.txt", "x", "sub/", "", "sub/a.txt", "a", "deep/b.txt", "b", "top.txt", "t");
 		string dir = Lua;
 		if (mange)
 		{
@@ -205,6 +228,7 @@ public class VideoFileTests : EngineTest
 			Add<DownLoadAndUnzip>().DownloadAsyncZip(new AssetModel { name = "lua", url = "file://" + File("z.zip", zip), urlMd5 = "m" });
 		Assert.True(StepUntil(() => Read(dir + "top.txt") == "t"));
 		Assert.Equal("a", Read(dir + "sub/a.txt"));
+		Assert.Equal("b", Read(dir + "deep/b.txt"));
 		Assert.False(System.IO.File.Exists(dir + "../evil.txt"));
 	}
 }
