@@ -8,7 +8,7 @@ using UnityEngine;
 using Vectrosity;
 using Xunit;
 
-/// <summary>The debug tool Test_ARandFace: D1 its buttons, D2 its face-data file, D3 getProgressStatus.</summary>
+/// <summary>The debug tool Test_ARandFace: its buttons, its face-data file, getProgressStatus.</summary>
 public class DebugToolTests : EngineTest
 {
 	const BindingFlags Hidden = BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic;
@@ -48,7 +48,7 @@ public class DebugToolTests : EngineTest
 	}
 
 	[Fact]
-	public void D1_InitModelLoadsTheListAndArrowsStepThroughIt()
+	public void InitModelLoadsTheListAndArrowsStepThroughIt()
 	{
 		string b = "file://" + File("b/m", Text("a\nb\n"));
 		string list = "{\"code\":0,\"data\":{\"list\":{\"AR\":[" + Model(1, "a", b) + "," + Model(7, "luafiles", b) + "," + Model(2, "b", b) + "]}},\"msg\":\"\"}";
@@ -67,7 +67,7 @@ public class DebugToolTests : EngineTest
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void D1_AFailingListRequestCanBeMadeAgain(bool defaultAddress)
+	public void AFailingListRequestCanBeMadeAgain(bool defaultAddress)
 	{
 		Tool(defaultAddress ? null : Serve(new Dictionary<string, byte[]>()) + "list");
 		Press("init model");
@@ -100,7 +100,7 @@ public class DebugToolTests : EngineTest
 	string Eye() { return Logs.Last(l => l.Contains("Eye(42,48)")); }
 
 	[Fact]
-	public void D2_PlaysTheFaceDataFileBackStopsAndRecords()
+	public void PlaysTheFaceDataFileBackStopsAndRecords()
 	{
 		MemoryStream m = new MemoryStream();
 		BinaryWriter w = new BinaryWriter(m);
@@ -146,7 +146,7 @@ public class DebugToolTests : EngineTest
 	[InlineData(50, 0, true)]
 	[InlineData(30, 0, false)]
 	[InlineData(30, 60, true)]
-	public void D2_AnEyeIsOpenAboveAFifthOfTheFaceWidthPitchCompensated(int eye, float pitch, bool open)
+	public void AnEyeIsOpenAboveAFifthOfTheFaceWidthPitchCompensated(int eye, float pitch, bool open)
 	{
 		MemoryStream m = new MemoryStream();
 		Face(new BinaryWriter(m), eye, pitch);
@@ -159,7 +159,7 @@ public class DebugToolTests : EngineTest
 	}
 
 	[Fact]
-	public void D3_ProgressStatusListsEachModelsStage()
+	public void ProgressStatusListsEachModelsStage()
 	{
 		TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
 		silent.Start();

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Face jobs F9, F11–F17: faces fed as the phone app feeds them, or the head simulator's keys.</summary>
+/// <summary>Face components: faces fed as the phone app feeds them, or the head simulator's keys.</summary>
 public class FaceComponentTests : EngineTest
 {
 	public class Hits : MonoBehaviour, ARFaceObjectTriggerResponseForAction.ITrigger

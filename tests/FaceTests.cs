@@ -27,7 +27,7 @@ public class Probe : ARFaceObject
 	public override void UpdateData(Mgr.FaceInfo f, float p) { Seen.Add(f); }
 }
 
-/// <summary>Face jobs F1–F8 and F10: a model's ARFaceObjectsManager fed with faces by the phone app.</summary>
+/// <summary>A model's ARFaceObjectsManager fed with faces by the phone app.</summary>
 public class FaceTests : EngineTest
 {
 	readonly GameObject model;

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The host's jobs H1–H9, through the scene and the phone app's calls of the example.</summary>
+/// <summary>The host's work, through the scene and the phone app's calls of the example.</summary>
 public class HostTests : EngineTest
 {
 	Transform Loader { get { return GameObject.Find("AssetsLoader").transform; } }

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The Lua jobs L1–L5: StartLuaScript, LuaBinder, LuaBehaviour from Lua, the delegate factories, the hotfix.</summary>
+/// <summary>Lua: StartLuaScript, LuaBinder, LuaBehaviour from Lua, the delegate factories, the hotfix.</summary>
 public class LuaTests : EngineTest
 {
 	static LuaState Bound()

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The touch and scene jobs T13–T23, as the app scene and a model's objects run them.</summary>
+/// <summary>Scene components, as the app scene and a model's objects run them.</summary>
 public class SceneTests : EngineTest
 {
 	static readonly Color Blue = new Color(0, 0, 1, 1);

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using P = UnityEngine.TouchPhase;
 
-/// <summary>Touch and scene jobs T1–T12.</summary>
+/// <summary>Touch components.</summary>
 public class TouchTests : EngineTest
 {
 	// A model's object, made inactive so that its fields are set before it wakes (On).
@@ -47,7 +47,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T1_NewTouchesReachTheNearestCollider_AReleaseIsAClick()
+	public void NewTouchesReachTheNearestCollider_AReleaseIsAClick()
 	{
 		BuildApp();
 		Closemodel front = Toggle("Front", 0, 0), back = Toggle("Back", 0, 3), side = Toggle("Side", 2.7f, 0);
@@ -89,7 +89,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T2_ATouchAnywhereMovesTheObjectOntoItsRayAndPlays()
+	public void ATouchAnywhereMovesTheObjectOntoItsRayAndPlays()
 	{
 		BuildApp();
 		AudioSource audio = Fixer(0.2f, false);
@@ -116,7 +116,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T3_APinchScalesTheModelHolder_ResetStartsOver()
+	public void APinchScalesTheModelHolder_ResetStartsOver()
 	{
 		BuildApp();
 		Transform loader = GameObject.Find("AssetsLoader").transform;
@@ -139,7 +139,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T4_PlayMoveGoesForwardAndHearsSwipesAndDrags()
+	public void PlayMoveGoesForwardAndHearsSwipesAndDrags()
 	{
 		BuildApp();
 		GameObject go = Obj("Player", 0, 0, 0, typeof(PlayMove), typeof(BoxCollider));
@@ -153,7 +153,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T5_ATouchPlaysTheAudiosAfterTheDelay_OnlyOnceWhenAsked()
+	public void ATouchPlaysTheAudiosAfterTheDelay_OnlyOnceWhenAsked()
 	{
 		BuildApp();
 		GameObject go = Obj("Sounds", 0, 0, 0, typeof(BoxCollider), typeof(AnimationAudioCallback), typeof(AudioSource));
@@ -172,7 +172,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T6_ATouchTriggersTheAnimatorFoundBelow()
+	public void ATouchTriggersTheAnimatorFoundBelow()
 	{
 		BuildApp();
 		GameObject go = Obj("Animated", 0, 0, 0, typeof(BoxCollider), typeof(ClickToPlayAnimation));
@@ -199,7 +199,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T7_ATouchOnTheFloorWalksTheObjectToThePointTouched()
+	public void ATouchOnTheFloorWalksTheObjectToThePointTouched()
 	{
 		BuildApp();
 		GameObject floor = Obj("Floor", 0, 0, 0, typeof(BoxCollider), typeof(ClickToRemove));
@@ -216,7 +216,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T8_EachTouchSwapsTheTwoModels()
+	public void EachTouchSwapsTheTwoModels()
 	{
 		BuildApp();
 		Closemodel c = Toggle("Door", 0, 0);
@@ -227,7 +227,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T9_RoamersArePlaced_ATouchDashesOneToItsTarget_ATouchWhileItWalksKeepsItRoaming_ZoomOffMeanwhile()
+	public void RoamersArePlaced_ATouchDashesOneToItsTarget_ATouchWhileItWalksKeepsItRoaming_ZoomOffMeanwhile()
 	{
 		BuildApp();
 		GameObject ctl = Obj("Roams", 0, 0, 0, typeof(RoamerController)), go = Obj("Roamer", 0, 0, 0, typeof(BoxCollider), typeof(Roamer));
@@ -274,7 +274,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T10_AReleaseCastsTheBall_ItExplodesAndComesBack()
+	public void AReleaseCastsTheBall_ItExplodesAndComesBack()
 	{
 		BuildApp();
 		GameObject go = Obj("Ball", 0, 0, 0, typeof(FireBall), typeof(AudioSource));
@@ -310,7 +310,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T11_HeldShootingReplacesTheTargetHit()
+	public void HeldShootingReplacesTheTargetHit()
 	{
 		BuildApp();
 		Shooting s = Gun();
@@ -338,7 +338,7 @@ public class TouchTests : EngineTest
 	}
 
 	[Fact]
-	public void T12_StartMovingReachesTheTargetOnce_BackToStartPosReturns()
+	public void StartMovingReachesTheTargetOnce_BackToStartPosReturns()
 	{
 		BuildApp();
 		Transform target = On<Transform>(Obj("Target", 4, 0, 0));

@@ -4,7 +4,7 @@ using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The video and file jobs V1–V6, on mp4s and zips made here.</summary>
+/// <summary>Videos and zips, on mp4s and zips made here.</summary>
 public class VideoFileTests : EngineTest
 {
 	static string Lua { get { return Application.persistentDataPath + "/Lua/"; } }
