@@ -33,8 +33,7 @@ public class ARFaceObjectFaceIndexGroup : MonoBehaviour
     {
         // Seconds since the previous update, counted from zero on the first call. With
         // MAX_LIFE_TIME of 1, updates at 2.0s and 2.5s give progress 0.5.
-        float timeProgress = Time.time - lastUpdateTime;
-        float progress = timeProgress / MAX_LIFE_TIME;
+        float progress = (Time.time - lastUpdateTime) / MAX_LIFE_TIME;
 
         lastUpdateTime = Time.time;
 

@@ -89,11 +89,10 @@ public class ARFaceObjectTriggerResponseForAction : ARFaceObject
         }
         else if (action == ARFaceAction.CloseLeftEye)
         {
-            // Despite the name, true means the left eye is closed: the angle is below the
-            // threshold, 90 degrees at threshold 0.5.
-            bool leftEyeOpened = faceInfo.leftEyeOpenAngle < Mathf.Lerp(MIN_EYEOPEN_ANGLE, MAX_EYEOPEN_ANGLE, threshold);
+            // The angle is below the threshold, 90 degrees at threshold 0.5.
+            bool leftEyeClosed = faceInfo.leftEyeOpenAngle < Mathf.Lerp(MIN_EYEOPEN_ANGLE, MAX_EYEOPEN_ANGLE, threshold);
 
-            if (leftEyeOpened && remainCD == 0 && isReset)
+            if (leftEyeClosed && remainCD == 0 && isReset)
             {
                 remainCD = CD;
                 isReset = false;
@@ -105,16 +104,16 @@ public class ARFaceObjectTriggerResponseForAction : ARFaceObject
                     }
                 }
             }
-            else if (!leftEyeOpened)
+            else if (!leftEyeClosed)
             {
                 isReset = true;
             }
         }
         else if (action == ARFaceAction.CloseRightEye)
         {
-            bool rightEyeOpened = faceInfo.rightEyeOpenAngle < Mathf.Lerp(MIN_EYEOPEN_ANGLE, MAX_EYEOPEN_ANGLE, threshold);
+            bool rightEyeClosed = faceInfo.rightEyeOpenAngle < Mathf.Lerp(MIN_EYEOPEN_ANGLE, MAX_EYEOPEN_ANGLE, threshold);
             
-            if (rightEyeOpened && remainCD == 0 && isReset)
+            if (rightEyeClosed && remainCD == 0 && isReset)
             {
                 remainCD = CD;
                 isReset = false;
@@ -126,17 +125,17 @@ public class ARFaceObjectTriggerResponseForAction : ARFaceObject
                     }
                 }
             }
-            else if (!rightEyeOpened)
+            else if (!rightEyeClosed)
             {
                 isReset = true;
             }
         }
         else if (action == ARFaceAction.CloseBothEyes)
         {
-            bool leftEyeOpened = faceInfo.leftEyeOpenAngle < Mathf.Lerp(MIN_EYEOPEN_ANGLE, MAX_EYEOPEN_ANGLE, threshold);
-            bool rightEyeOpened = faceInfo.rightEyeOpenAngle < Mathf.Lerp(MIN_EYEOPEN_ANGLE, MAX_EYEOPEN_ANGLE, threshold);
+            bool leftEyeClosed = faceInfo.leftEyeOpenAngle < Mathf.Lerp(MIN_EYEOPEN_ANGLE, MAX_EYEOPEN_ANGLE, threshold);
+            bool rightEyeClosed = faceInfo.rightEyeOpenAngle < Mathf.Lerp(MIN_EYEOPEN_ANGLE, MAX_EYEOPEN_ANGLE, threshold);
 
-            if (rightEyeOpened && leftEyeOpened && remainCD == 0 && isReset)
+            if (rightEyeClosed && leftEyeClosed && remainCD == 0 && isReset)
             {
                 remainCD = CD;
                 isReset = false;
@@ -148,7 +147,7 @@ public class ARFaceObjectTriggerResponseForAction : ARFaceObject
                     }
                 }
             }
-            else if (!rightEyeOpened && !leftEyeOpened)
+            else if (!rightEyeClosed && !leftEyeClosed)
             {
                 isReset = true;
             }

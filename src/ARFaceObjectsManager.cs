@@ -249,8 +249,7 @@ public class ARFaceObjectsManager : MonoBehaviour
 
                 for (int j = 0; j < tempFaceInfo.pointNumbers.Length; j++)
                 {
-                    Vector3 point = pureTrans.localToWorldMatrix.MultiplyPoint3x4(FaceDetector.fetchPoint(tempFaceInfo.index, tempFaceInfo.pointNumbers[j]));
-                    tempFaceInfo.pointPositions[j] = point;
+                    tempFaceInfo.pointPositions[j] = pureTrans.localToWorldMatrix.MultiplyPoint3x4(FaceDetector.fetchPoint(tempFaceInfo.index, tempFaceInfo.pointNumbers[j]));
                 }
 
                 tempFaceInfo.rotation = Quaternion.Euler(new Vector3(FaceDetector.getPitch(tempFaceInfo.index), FaceDetector.getRaw(tempFaceInfo.index), FaceDetector.getRoll(tempFaceInfo.index)));
@@ -347,11 +346,9 @@ public class ARFaceObjectsManager : MonoBehaviour
         for (int i = 0; i < objectsNeedBeCloned.Length; i++)
         {
             GameObject go = Instantiate(objectsNeedBeCloned[i], objectsNeedBeCloned[i].transform.position, objectsNeedBeCloned[i].transform.rotation) as GameObject;
-            Transform goTrans = go.transform;
-            goTrans.parent = faceIndexTrans;
-            ARFaceObject[] arfos = go.GetComponents<ARFaceObject>();
+            go.transform.parent = faceIndexTrans;
 
-            sc.childList.AddRange(arfos);
+            sc.childList.AddRange(go.GetComponents<ARFaceObject>());
             go.SetActive(true);
         }
 

@@ -51,30 +51,30 @@ public class ARHeadSimulator : MonoBehaviour {
         if(Input.GetKeyUp(KeyCode.A))
         {
             // 直接產生一個新的物件 [新增人員模型]
-            GameObject OBJ = Instantiate(originHead) as GameObject;
+            GameObject newHead = Instantiate(originHead);
 
             // 並隨機改變他的顏色 [讓人員模型变色]
-            OBJ.GetComponent<Renderer>().material.color = new Color(Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f), 1);
+            newHead.GetComponent<Renderer>().material.color = new Color(Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f), 1);
 
             // 把新物件啟用 [新增人員模型]
-            OBJ.SetActive(true);
+            newHead.SetActive(true);
 
             // 紀錄新物件的Transform [设置人员模型的坐标]
-            Transform TF = OBJ.transform;
+            Transform headTrans = newHead.transform;
             // Each copy joins the template's parent and is placed at that parent's origin with no
             // rotation and unit scale.
-            TF.parent = originHead.transform.parent;
-            TF.localPosition = Vector3.zero;
-            TF.localRotation = Quaternion.identity;
-            TF.localScale = Vector3.one;
+            headTrans.parent = originHead.transform.parent;
+            headTrans.localPosition = Vector3.zero;
+            headTrans.localRotation = Quaternion.identity;
+            headTrans.localScale = Vector3.one;
 
             // 加到新物件群 [加入新增人员模型清单]
-            headList.Add(OBJ);
+            headList.Add(newHead);
 
             // 取出来用
-            Transform Point = TF.GetChild(0);
+            Transform point = headTrans.GetChild(0);
             // Each copy must have a child. thePointList stays index-aligned with headList.
-            thePointList.Add(Point);
+            thePointList.Add(point);
         }
         // 按D [刪第一個物件]
         else if(Input.GetKeyUp(KeyCode.D) && headList.Count != 0)

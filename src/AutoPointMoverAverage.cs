@@ -23,8 +23,7 @@ public class AutoPointMoverAverage : MonoBehaviour {
 				sum += pointsNeedToCaculateAverage [i].pureTrans.position;
 			}
 			// The centroid. For points at (0,0) and (2,4), the result is (1,2).
-			Vector3 ave = sum / pointsNeedToCaculateAverage.Length;
-			pureTrans.position = ave;
+			pureTrans.position = sum / pointsNeedToCaculateAverage.Length;
 		}
 
 	}

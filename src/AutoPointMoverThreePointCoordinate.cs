@@ -23,11 +23,11 @@ public class AutoPointMoverThreePointCoordinate : MonoBehaviour {
 			Vector3 newDir = point3.pureTrans.position - point1.pureTrans.position;
 			// The y axis is perpendicular to dir in the XY plane, on point3's side. Its length is
 			// point3's distance from the line through point1 and point2.
-			Vector3 yReverseDir =Quaternion.AngleAxis(90f,Vector3.forward)*dir.normalized*Mathf.Sin(Mathf.Deg2Rad*Vector3.Angle(dir,newDir))*newDir.magnitude*Mathf.Sign(Vector3.Cross(dir,newDir).z) ;
+			Vector3 yDir =Quaternion.AngleAxis(90f,Vector3.forward)*dir.normalized*Mathf.Sin(Mathf.Deg2Rad*Vector3.Angle(dir,newDir))*newDir.magnitude*Mathf.Sign(Vector3.Cross(dir,newDir).z) ;
 			Vector3 centerPos = (point1.pureTrans.position + point2.pureTrans.position)*0.5f;
 			// With dir = (2,0) and pos = (0.5, 0), this lands on point2. With pos = (0, 1), it
 			// lands level with point3 above the midpoint.
-			pureTrans.position = centerPos + dir * pos.x + yReverseDir* pos.y;
+			pureTrans.position = centerPos + dir * pos.x + yDir* pos.y;
 		}
 
 	}

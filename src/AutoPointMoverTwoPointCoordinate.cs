@@ -18,10 +18,10 @@ public class AutoPointMoverTwoPointCoordinate : MonoBehaviour {
 			Vector3 dir = point2.pureTrans.position - point1.pureTrans.position;
 			// Rotating 90° about z keeps the length, so x and y use the same unit. For dir =
 			// (2,0), y = (0,2).
-			Vector3 yReverseDir =Quaternion.AngleAxis(90f,Vector3.forward)*dir;
+			Vector3 yDir =Quaternion.AngleAxis(90f,Vector3.forward)*dir;
 			Vector3 centerPos = (point2.pureTrans.position + point1.pureTrans.position)*0.5f;
 			// pos (0,0) is the midpoint, and pos.x = ±0.5 reaches point2 or point1.
-			pureTrans.position = centerPos + dir * pos.x + yReverseDir* pos.y;
+			pureTrans.position = centerPos + dir * pos.x + yDir* pos.y;
 		}
 	}
 }

@@ -75,7 +75,7 @@ public class BaseHeadCtrl : MonoBehaviour {
 				if(mGameObj[faceIdx] == null) {
 					// Clones are created lazily, share the original's parent, and are reused after
 					// being hidden.
-					mGameObj[faceIdx] = (GameObject)Instantiate(_GameObj);
+					mGameObj[faceIdx] = Instantiate(_GameObj);
 					mGameObj[faceIdx].transform.parent = _GameObj.transform.parent;
 				} else {
 					mGameObj[faceIdx].SetActive(true);

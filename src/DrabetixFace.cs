@@ -70,8 +70,7 @@ public class DrabetixFace:MonoBehaviour {
 			
 			// The face is placed at point 98 before the landmark loop so that child points are
 			// moved relative to the updated parent.
-			Vector3 _point = FaceDetector.fetchPoint(0, 98, _faceObj.transform.position.z);
-			_faceObj.transform.position = _point;
+			_faceObj.transform.position = FaceDetector.fetchPoint(0, 98, _faceObj.transform.position.z);
 			
 
 			// 更新根据跟踪到的人脸识别出的特征点的位置以及设置的prefab子对象的层级关系， 来更新人脸动画。

@@ -54,9 +54,9 @@ public class FaceDetectManager : MonoBehaviour
 		public FaceData() {
 			// Sized for MAX_FACE_COUNT faces: 4 × 101 points × 2 coordinates = 808 ints. The rect
 			// takes 4 ints and the orientation 3 floats per face.
-			faceOutlinePoint = new int[808] ;
-			faceDetectRect = new int[16] ;
-			faceOrientation = new float[12];
+			faceOutlinePoint = new int[MAX_FACE_COUNT*FACE_OUTLINE_POINT_COUNT*2] ;
+			faceDetectRect = new int[MAX_FACE_COUNT*4] ;
+			faceOrientation = new float[MAX_FACE_COUNT*3];
 		}
 
 		public void setOutlinePoint (System.IntPtr faceOutlinePointPtr ){

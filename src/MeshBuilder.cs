@@ -21,9 +21,7 @@ using System.Collections.Generic;public class MeshBuilder
 
         // BuildQuad takes its direction arguments as (widthDir, lengthDir), so lengthDir lands in
         // its widthDir slot here.
-        Mesh mesh = BuildQuad(offset, lengthDir, widthDir);
-
-        return mesh;
+        return BuildQuad(offset, lengthDir, widthDir);
     }
     //创建面片
     public static Mesh BuildQuad(Vector3 offset, Vector3 widthDir, Vector3 lengthDir)

@@ -44,12 +44,12 @@ public class SequenceDetermineAction : MonoBehaviour {
 			timeList.Remove (overdueTime [i]);
 		}
 
-		bool isYes = IsPass ();
-		if (isYes) {
+		bool matched = IsPass ();
+		if (matched) {
 			eulerList.Clear ();
 			timeList.Clear ();
 		}
-			return isYes;
+			return matched;
 
 
 	}
@@ -65,8 +65,7 @@ public class SequenceDetermineAction : MonoBehaviour {
 		for ( ; j >=0 ;j--) {
 			Condition condition = conditions [j];
 			for (; i >=0 ; i--) {
-				bool con1 = condition.IsPass (eulerList [i]);
-				if (con1) {
+				if (condition.IsPass (eulerList [i])) {
 					break;
 				}
 			}
