@@ -111,16 +111,16 @@ public class AssetBundleManager : MonoBehaviour
     }
 
     public static GameObject GetResource(AssetModel model) {
-        UnityEngine.Object obj = null;
+        UnityEngine.Object asset = null;
         // Returns null when the model is not unpacked or the asset is not a GameObject. The second
         // warning tells a download in flight apart from a missing one.
-        if (!instance.unpackedAssets.TryGetValue(model, out obj)) {
+        if (!instance.unpackedAssets.TryGetValue(model, out asset)) {
             Debug.LogWarning("<GetResource Failed> Res not exist, res.Name = " + model);
             if (instance.requestingAssets.ContainsKey(model)) {
                 Debug.LogWarning("<GetResource Failed> The res is still loading");
             }
         }
-        return obj as GameObject;
+        return asset as GameObject;
     }
 
     public static void DownloadAsync(AssetModel model) {
@@ -163,7 +163,7 @@ public class AssetBundleManager : MonoBehaviour
         }
 
         if (SDK.canDoSDK()) {
-            SDK.UnityOnAssetStatusChange(model.id, 1);//start requesting.
+            SDK.UnityOnAssetStatusChange(model.id, (int) SDK.AssetStatus.Downloading);//start requesting.
         }
 
         //Requesting queue already exists
@@ -198,7 +198,7 @@ public class AssetBundleManager : MonoBehaviour
         if (www.error != null && www.error != string.Empty) {
             Debug.LogError("Assets Download error : " + model + " - " + www.error);
 
-            SDK.UnityOnAssetStatusChange(model.id, 2);//error
+            SDK.UnityOnAssetStatusChange(model.id, (int) SDK.AssetStatus.Fail);//error
 
             instance.loader.InstantiateCurrentModelFailed(model);
             yield break;

@@ -75,21 +75,20 @@ public class AssetLoader : MonoBehaviour
         Debug.LogFormat("Initialize jsondata :{0} ", json);
         JsonData jsonData = JsonMapper.ToObject(json);
         AssetBundleManager.availableAssets.Clear();
-        List<AssetModel> TempModels = new List<AssetModel>();
+        List<AssetModel> allModels = new List<AssetModel>();
         try
         {
             foreach (string type in jsonData.Keys)
             {
-                JsonData jsondata = jsonData[type];
-                if (jsondata != null)
+                JsonData typeData = jsonData[type];
+                if (typeData != null)
                 {
-                    string temp = JsonMapper.ToJson(jsondata);
-                    AssetModel[] tempModels = JsonMapper.ToObject<AssetModel[]>(temp);
+                    AssetModel[] tempModels = JsonMapper.ToObject<AssetModel[]>(JsonMapper.ToJson(typeData));
                     foreach (AssetModel model in tempModels)
                     {
                         model.u3d_type = type;
                         AssetBundleManager.availableAssets.Add(model);
-                        TempModels.Add(model);
+                        allModels.Add(model);
                     }
                 }
             }
@@ -98,7 +97,7 @@ public class AssetLoader : MonoBehaviour
         {
             Debug.Log("jsdata have some error");
         }
-        models = TempModels.ToArray();
+        models = allModels.ToArray();
         if (models == null || models.Length == 0)
         {
             Debug.Log("jsondata is null or error");
@@ -237,7 +236,7 @@ public class AssetLoader : MonoBehaviour
     IEnumerator<float> InstantiateGameObjectAsync(AssetModel model)
     {
         if (model == null) { Debug.Log("imodel == null;"); yield break; }
-        if (specifiedModel != null && (object)specifiedModel != (object)model)
+        if (specifiedModel != null && specifiedModel != model)
         {
             specifiedModel = null;
             yield break;
@@ -285,16 +284,16 @@ public class AssetLoader : MonoBehaviour
                 SDK.UnityOnAssetStatusChange(model.id, (int) SDK.AssetStatus.Success);
             }
             var go = AssetBundleManager.GetResource(model);
-            var temp = Instantiate(go);
+            var clone = Instantiate(go);
 
             if (string.Equals(model.u3d_type, "RL"))
             {
                 GameObject faces = GameObject.Find("FaceAnchor");
-                temp.transform.SetParent(faces != null ? faces.transform : transform, false);
+                clone.transform.SetParent(faces != null ? faces.transform : transform, false);
             }
             else
             {
-                temp.transform.SetParent(transform, false);
+                clone.transform.SetParent(transform, false);
             }
             Debug.Log("---------------------loadmodel___111111-------------------");
             instantiating = false;

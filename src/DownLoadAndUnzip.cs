@@ -49,48 +49,45 @@ public class DownLoadAndUnzip : MonoBehaviour
     }
 
 
-    IEnumerator<float> Download(AssetModel downZip)
+    IEnumerator<float> Download(AssetModel assetModel)
     {
         if(SDK.canDoSDK())
         {
-            SDK.UnityOnAssetStatusChange(downZip.id, (int) SDK.AssetStatus.Downloading);
+            SDK.UnityOnAssetStatusChange(assetModel.id, (int) SDK.AssetStatus.Downloading);
         }
 
-        WWW www = new WWW(downZip.url);
+        WWW www = new WWW(assetModel.url);
         yield return Timing.WaitUntilDone(www);
         if (www.error != null)
         {
             if(SDK.canDoSDK())
             {
-                SDK.UnityOnAssetStatusChange(downZip.id, (int) SDK.AssetStatus.Fail);
+                SDK.UnityOnAssetStatusChange(assetModel.id, (int) SDK.AssetStatus.Fail);
             }
             yield break;
         }
-        byte[] datefile = www.bytes;
-
-        File.WriteAllBytes(ZipFilePath(), datefile);
+        File.WriteAllBytes(ZipFilePath(), www.bytes);
         Debug.Log("Current Version not exist Writing file : " + ZipFilePath());
-        Timing.RunCoroutine(UnzipWithPath(downZip));
+        Timing.RunCoroutine(UnzipWithPath(assetModel));
     }
 
-    IEnumerator<float> UnzipWithPath(AssetModel unZipModel)
+    IEnumerator<float> UnzipWithPath(AssetModel assetModel)
     {
-        string unZipName = ZipFilePath();
-        Debug.Log("paht is:" + unZipName);
+        string zipPath = ZipFilePath();
+        Debug.Log("paht is:" + zipPath);
 
-        string dirPath = unZipName.Substring(0, unZipName.LastIndexOf('/'));
+        string dirPath = zipPath.Substring(0, zipPath.LastIndexOf('/'));
         ZipEntry zip = null;
         ZipInputStream zipInStream = null;
 
-        zipInStream = new ZipInputStream(File.OpenRead(unZipName));
+        zipInStream = new ZipInputStream(File.OpenRead(zipPath));
 
         while ((zip = zipInStream.GetNextEntry()) != null)
         {
             Debug.Log("name is:" + zip.Name + " zipStream " + zipInStream);
             if (!string.IsNullOrEmpty(zip.Name) && IsInsideDirectory(dirPath, dirPath + "/" + zip.Name))
             {
-                string filePath = dirPath;
-                filePath = filePath +"/"+ zip.Name;
+                string filePath = dirPath + "/" + zip.Name;
 
                 if (IsDirectory(filePath))
                 {
@@ -144,8 +141,8 @@ public class DownLoadAndUnzip : MonoBehaviour
             Debug.Log("UnZip Error");
             throw ex;
         }
-        Debug.Log("decompress complete：" + unZipName);
-        File.WriteAllText(Txtfile(unZipModel.name), unZipModel.urlMd5);
+        Debug.Log("decompress complete：" + zipPath);
+        File.WriteAllText(Txtfile(assetModel.name), assetModel.urlMd5);
     }
 
 
@@ -175,12 +172,12 @@ public class DownLoadAndUnzip : MonoBehaviour
         return Application.persistentDataPath + "/Lua/luafiles.zip";
     }
 
-    string Txtfile(string TxtPath)
+    string Txtfile(string modelName)
     {
-        if (!Directory.Exists(Application.persistentDataPath + "/Lua/" + TxtPath))
+        if (!Directory.Exists(Application.persistentDataPath + "/Lua/" + modelName))
         {
-            Directory.CreateDirectory(Application.persistentDataPath + "/Lua/" + TxtPath);
+            Directory.CreateDirectory(Application.persistentDataPath + "/Lua/" + modelName);
         }
-        return Application.persistentDataPath + "/Lua/" + TxtPath + ".txt";
+        return Application.persistentDataPath + "/Lua/" + modelName + ".txt";
     }
 }

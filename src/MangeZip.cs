@@ -91,8 +91,7 @@ public class MangeZip : MonoBehaviour
         {
             if (!string.IsNullOrEmpty(zip.Name) && IsInsideDirectory(dirPath, dirPath + "/" + zip.Name))
             {
-                string filePath = dirPath;
-                filePath = filePath + "/" + zip.Name;
+                string filePath = dirPath + "/" + zip.Name;
                 Debug.Log("filePath----" + filePath);
                 if (IsDirectory(filePath))
                 {

@@ -5,14 +5,14 @@ public class VideoButtonControl : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		Transform parent = transform.parent.parent;
+		Transform grandparent = transform.parent.parent;
 
 
 
 
 		// Needs a "Video/MediaPlayer" child under the grandparent; the button click plays that
 		// player.
-		MediaPlayer mp = parent.FindChild("Video/MediaPlayer").GetComponent<MediaPlayer>();
+		MediaPlayer mp = grandparent.FindChild("Video/MediaPlayer").GetComponent<MediaPlayer>();
 		
 
 

@@ -149,9 +149,9 @@ public class VideoLoader : MonoBehaviour
         startRemove = true;
         Ray ray = Camera.main.ScreenPointToRay(new Vector2(Screen.width / 2f, Screen.height / 2f));
 
-        Vector3 distance = ray.GetPoint(fardistant);
+        Vector3 targetPoint = ray.GetPoint(fardistant);
 
-        model.transform.position = Vector3.Lerp(model.transform.position, distance, Time.deltaTime * speed);
+        model.transform.position = Vector3.Lerp(model.transform.position, targetPoint, Time.deltaTime * speed);
 
         Invoke("SRidle", SRtime);
 
