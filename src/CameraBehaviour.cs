@@ -34,12 +34,10 @@ public class CameraBehaviour : MonoBehaviour
             return;
 
         Ray ray = instance.mainCamera.ScreenPointToRay(new Vector2(Screen.width / 2f, Screen.height / 2f));
-        Vector3 setPos = ray.GetPoint(3f);
-
-        Transform ball = instance.transform;
-        ball.position = setPos;
-        // Uses the ball's own height, so the ball turns only about its vertical axis.
-        Vector3 lookToPlayerCenter = new Vector3(instance.mainCamera.transform.position.x, ball.position.y, instance.mainCamera.transform.position.z);
-        ball.LookAt(lookToPlayerCenter);
+        Transform trans = instance.transform;
+        trans.position = ray.GetPoint(3f);
+        // Uses the object's own height, so it turns only about its vertical axis.
+        Vector3 lookToPlayerCenter = new Vector3(instance.mainCamera.transform.position.x, trans.position.y, instance.mainCamera.transform.position.z);
+        trans.LookAt(lookToPlayerCenter);
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GYRandomPlay : MonoBehaviour 
 {
-	private float randomTime;//用来保存随机数
+	private float randomValue;//用来保存随机数
 
     public Vector2 weightTime;//装载一个范围值
     public Vector2 appearTime;//返回一个范围随机数  app隔案列表 消失 时间范围
@@ -28,9 +28,9 @@ public class GYRandomPlay : MonoBehaviour
         {
             Change();//随机数
             startTime = Time.time;
-            // randomTime comes from weightTime; with weightTime (0, 1) and ratio 0.7, psName[0]
+            // randomValue comes from weightTime; with weightTime (0, 1) and ratio 0.7, psName[0]
             // plays about 30% of the time. psName needs at least two entries.
-            if (randomTime > ratio)//如果随机数大于比较值
+            if (randomValue > ratio)//如果随机数大于比较值
             {
                 //执行动画
                 SendMessage("PlayTargetParticleSystem",psName[0]);
@@ -51,7 +51,7 @@ public class GYRandomPlay : MonoBehaviour
     }
     void Change()
     {
-        randomTime = Random.Range(weightTime.x,weightTime.y);//随机提供数值
+        randomValue = Random.Range(weightTime.x,weightTime.y);//随机提供数值
     }
     void appearT()
     {

@@ -21,17 +21,17 @@ public class IndependenceObjectCreatorOnTrigger : MonoBehaviour, ARFaceObjectTri
 
 	public void Trigger ()
 	{
-		GameObject go = (GameObject)GameObject.Instantiate (originIndependenceObject.gameObject);
+		GameObject go = GameObject.Instantiate (originIndependenceObject.gameObject);
 		IndependenceObject io = go.GetComponent<IndependenceObject> ();
 		io.managerList=manager.independenceObjectGroupList;
 		manager.independenceObjectGroupList.Add (io);
-		Transform ourTrans = go.transform;
+		Transform cloneTrans = go.transform;
 		// Detaching first means the world position, rotation and scale below are not affected by
 		// any parent.
-		ourTrans.parent=null;
-		ourTrans.position=pureTrans.position;
-		ourTrans.rotation=pureTrans.rotation;
-		ourTrans.localScale=pureTrans.localScale;
+		cloneTrans.parent=null;
+		cloneTrans.position=pureTrans.position;
+		cloneTrans.rotation=pureTrans.rotation;
+		cloneTrans.localScale=pureTrans.localScale;
 		io.MarkClone ();
 		io.Run ();
 	}

@@ -7,14 +7,14 @@ public class ScreenDebuger : MonoBehaviour
 
 	private static ScreenDebuger instance;
 	private int currentIndex;
-	private int escapeTime;
+	private int escapeCount;
 	private float deadTime;
 	private float FPS;
 	/// <summary>
 	/// Seconds left before the next scene. Scenes advance every 7 seconds, and Escape also advances
 	/// them.
 	/// </summary>
-	private float lastTime = 7;
+	private float timeLeft = 7;
 
 	[HideInInspector]
 	public string infoLeft;
@@ -50,15 +50,15 @@ public class ScreenDebuger : MonoBehaviour
 
 	void Update ()
 	{
-		lastTime -= Time.deltaTime;
-		if (lastTime < 0) {
-			lastTime = 7;
+		timeLeft -= Time.deltaTime;
+		if (timeLeft < 0) {
+			timeLeft = 7;
 			currentIndex++;
 			Show ();
 		}
 
 		if(Input.GetKeyUp(KeyCode.Escape)){
-			escapeTime++;
+			escapeCount++;
 			// Each press restarts a 0.5 s window. Three presses, each within 0.5 s of the last,
 			// quit the app.
 			deadTime = 0.5f;
@@ -68,14 +68,14 @@ public class ScreenDebuger : MonoBehaviour
 			}
 		}
 
-		if (escapeTime!=0){
+		if (escapeCount!=0){
 			deadTime -= Time.deltaTime;
 			if(deadTime<0){
-				escapeTime = 0;
+				escapeCount = 0;
 				deadTime = 0;
 			}
 
-			if(escapeTime>2){
+			if(escapeCount>2){
 				Application.Quit ();
 			}
 		}

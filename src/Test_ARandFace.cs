@@ -45,30 +45,30 @@ public class Test_ARandFace : MonoBehaviour {
 					// Requesting
 					WWW www = AssetBundleManager.instance.requestingAssets[m];
 					if (www != null) {
-						double dd = Math.Round(www.progress,2);
-						dd -= 0.02;
-						if (dd <0){
-							dd=0;
+						double progress = Math.Round(www.progress,2);
+						progress -= 0.02;
+						if (progress <0){
+							progress=0;
 						}
 						if (!string.Equals(rs,string.Empty)){
 							rs = rs + ",";
 						}
-						rs = rs + "{\""+m.id+"\"," + dd + "}";
+						rs = rs + "{\""+m.id+"\"," + progress + "}";
 					}
 				}
 				else if(AssetBundleManager.instance.requestedAssets.ContainsKey(m)) {
 					//Requested
 					WWW www = AssetBundleManager.instance.requestedAssets[m];
 					if (www != null) {
-						double dd = Math.Round(www.progress, 2);
-						dd -= 0.02;
-						if (dd <0){
-							dd=0;
+						double progress = Math.Round(www.progress, 2);
+						progress -= 0.02;
+						if (progress <0){
+							progress=0;
 						}
 						if (!string.Equals(rs,string.Empty)){
 							rs = rs + ",";
 						}
-						rs = rs + "{\""+m.id+"\"," + dd + "}";
+						rs = rs + "{\""+m.id+"\"," + progress + "}";
 					}
 				}
 				else if(AssetBundleManager.instance.unpackingAssets.Contains(m)) {
@@ -112,8 +112,8 @@ public class Test_ARandFace : MonoBehaviour {
         }
 		if (d_y > 2.0f) {
 			// 摇晃手机，隐藏或显示按钮
-			ii++;
-			if (ii % 2 == 1){
+			shakeCount++;
+			if (shakeCount % 2 == 1){
 				dispButton = 1-dispButton;
 			}
 			Handheld.Vibrate();
@@ -192,8 +192,7 @@ public class Test_ARandFace : MonoBehaviour {
 		}
 		if (!string.Equals (ar_url, string.Empty) && mm != null) {
 			temp_str = string.Empty;
-			string l = temp_str;
-			temp_str = l + "/" + Screen.width+","+Screen.height;
+			temp_str = temp_str + "/" + Screen.width+","+Screen.height;
 			if (devtype == 1){
 				temp_str+= " / Android";
 			}else{
@@ -253,21 +252,20 @@ public class Test_ARandFace : MonoBehaviour {
 				modelInfoList.Add(loader.models[i]);
 			}
 		} else {
-			string basePath = Environment.CurrentDirectory;
-			string m_basePath = basePath + "/" + System.IO.Path.Combine("AssetBundles", Utility.GetPlatformName());
-			m_basePath = m_basePath.Replace("\\", "/");
+			string basePath = Environment.CurrentDirectory + "/" + System.IO.Path.Combine("AssetBundles", Utility.GetPlatformName());
+			basePath = basePath.Replace("\\", "/");
 			
-			Debug.Log("---------------"+m_basePath);
+			Debug.Log("---------------"+basePath);
 			// models不存在，则创建该目录
-			if (!Directory.Exists (m_basePath + "/models")) {
-				Directory.CreateDirectory (m_basePath + "/models");
+			if (!Directory.Exists (basePath + "/models")) {
+				Directory.CreateDirectory (basePath + "/models");
 			}
 			
 			jsonData = "{'AR':[";	
-			int aa=1;
+			int modelId=1;
 			StreamReader sr=null;
 			
-			sr =File.OpenText (m_basePath + "/models/" + "/models.manifest");
+			sr =File.OpenText (basePath + "/models/" + "/models.manifest");
 	        string line;
 	        while((line=sr.ReadLine())!=null)
 	        {
@@ -278,20 +276,20 @@ public class Test_ARandFace : MonoBehaviour {
 					}
 					AssetModel mm = new AssetModel();
 					mm.name = name;
-					mm.id = aa;
-					mm.url = "file:///" + m_basePath + "/models/" + name;
+					mm.id = modelId;
+					mm.url = "file:///" + basePath + "/models/" + name;
 					mm.urlMd5=string.Empty;
 					mm.ext=string.Empty;
-					if(File.Exists(m_basePath+"/models/"+name+".zip")){
+					if(File.Exists(basePath+"/models/"+name+".zip")){
 						mm.ext="zip";
 						mm.url = mm.url + "." + mm.ext;
 					}
 					modelInfoList.Add(mm);
-					if(aa>1){
+					if(modelId>1){
 						jsonData =jsonData+",";
 					}
 					jsonData += "{\"id\":"+mm.id+",\"name\":\"" + mm.name+"\",\"url\":\""+ mm.url+"\",\"urlMd5\":\""+ mm.urlMd5 +"\",\"ext\":\""+mm.ext+"\",\"u3d_type\":\"\",\"version\":100}";
-					aa++;
+					modelId++;
 	       		}
 	        }
 			jsonData += "]}";
@@ -301,8 +299,7 @@ public class Test_ARandFace : MonoBehaviour {
 		}
 		current_id = 1;
 		// 默认装载第一个模型
-		AssetModel mm1 = modelInfoList[current_id-1];
-		loader.InstantiateNewInstance(mm1.id);
+		loader.InstantiateNewInstance(modelInfoList[current_id-1].id);
 	}
 
 	private static int CompareListBig(AssetModel _a , AssetModel _b ) 
@@ -404,7 +401,7 @@ public class Test_ARandFace : MonoBehaviour {
 	private float max_y = 0f;
 	private float min_y = 0f;
 	private float d_y = 0f;
-	private int ii = 0;
+	private int shakeCount = 0;
 	private int dispButton = 0;
 
 	public void playMyVideo ()
@@ -514,14 +511,14 @@ public class Test_ARandFace : MonoBehaviour {
 
 			double timestamp = DateTimeToStamp(DateTime.Now) - r_timestamp;
 
-			double ss = 0;
+			double recordedTimestamp = 0;
 			int isDetected = -1;
 			try{
-			 	ss = rd.ReadDouble();
+			 	recordedTimestamp = rd.ReadDouble();
 			 	isDetected= rd.ReadInt32();
 			 }catch(EndOfStreamException){
 				 rd.BaseStream.Seek(0, SeekOrigin.Begin);
-				 ss = rd.ReadDouble();
+				 recordedTimestamp = rd.ReadDouble();
 				 isDetected= rd.ReadInt32();
 				 faceFrames = 0;
 				 r_timestamp = DateTimeToStamp(DateTime.Now);
@@ -705,7 +702,7 @@ public class Test_ARandFace : MonoBehaviour {
 	}
 	
 	private GameObject canvas;
-	private Vector3 ppp;
+	private Vector3 facePoint;
 	private VectorLine[] pots = new VectorLine[404];
 	
 	private void Vectrosity_Start()
@@ -733,9 +730,9 @@ public class Test_ARandFace : MonoBehaviour {
 	/// <param name="face_index">人脸编号</param>
 	/// <param name="pot_index">点编号</param>
 	/// <param name="color">颜色.</param>
-	private void draw_pots(int face_index, int pot_index,int dd, Color32 color){
-		ppp = getFacePoint(face_index, pot_index);
-		Vector2 a_2 = new Vector2 ((int)ppp.x,(int)ppp.y);
+	private void draw_pots(int face_index, int pot_index,int size, Color32 color){
+		facePoint = getFacePoint(face_index, pot_index);
+		Vector2 screenPoint = new Vector2 ((int)facePoint.x,(int)facePoint.y);
 		
 		
 		int cur_index = (face_index) * Test_ARandFace.FACE_OUTLINE_POINT_COUNT + (pot_index);
@@ -745,7 +742,7 @@ public class Test_ARandFace : MonoBehaviour {
 			pots [cur_index].SetColor (color);
 		}
 		
-		pots [cur_index].MakeRect (new Rect ((int)a_2.x-dd, (int)a_2.y-dd, dd,dd));
+		pots [cur_index].MakeRect (new Rect ((int)screenPoint.x-size, (int)screenPoint.y-size, size,size));
 		pots [cur_index].Draw ();
 	}
 }
